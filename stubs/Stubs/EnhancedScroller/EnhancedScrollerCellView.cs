@@ -1,0 +1,26 @@
+// Stand-in for EnhancedScroller: the base of a cell that a scroller places and recycles.
+using UnityEngine;
+
+namespace EnhancedUI.EnhancedScroller
+{
+	public class EnhancedScrollerCellView : MonoBehaviour
+	{
+		/// <summary>
+		/// Cells are recycled only into requests for a prefab with the same identifier.
+		/// </summary>
+		public string cellIdentifier;
+
+		[System.NonSerialized]
+		public int cellIndex;
+
+		[System.NonSerialized]
+		public int dataIndex;
+
+		/// <summary>
+		/// Redraws the cell from its data; a subclass fills it in.
+		/// </summary>
+		public virtual void RefreshCellView()
+		{
+		}
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for NativeToolkit: the device's native alert dialog, printed to the console instead.
+using System;
+using UnityEngine;
+
+public static class NativeToolkit
+{
+	/// <summary>
+	/// Prints the alert and answers as if its only button had been pressed.
+	/// </summary>
+	public static void ShowAlert(string title, string message, Action<bool> callback = null, string btnText = "OK")
+	{
+		Debug.Log("[Alert] " + title + ": " + message);
+		if (callback != null)
+			callback(true);
+	}
+}
