@@ -1,9 +1,5 @@
 using UnityEngine;
-using ContrellaSwipeView;
 using DG.Tweening;
-using PathologicalGames;
-using EVROVIA.UI;
-using EVROVIA.Service;
 using EVROVIA;
 /// <summary>
 /// Implemented by whatever should select a tab from a swipe page index.

@@ -5,11 +5,7 @@ using UnityEngine;
 using EVROVIA;
 using System.Collections;
 using DG.Tweening;
-using Com.CYNORIX.AutoPlay;
-using UnityEngine.SceneManagement;
-using Archon.SwissArmyLib.Utils;
 using Archon.SwissArmyLib.Coroutines;
-using CYNORIX;
 using UnityEngine.UI;
 
 /// <summary>
@@ -211,7 +207,7 @@ public class LevelClearUI : MonoBehaviour
     {
         ShowLoadedRewardObj(false);
         m_LoadingCorou = BetterCoroutines.Start(IE_Loading());
-        while (!ServicesManager.instance.IsRewardLoaded())
+        while (!ServicesManager.Instance.IsRewardLoaded())
         {
             yield return BetterCoroutines.WaitForSecondsRealtime(1);
         }

@@ -3,11 +3,7 @@ using Object = UnityEngine.Object;
 using UnityEngine;
 using EVROVIA;
 using DG.Tweening;
-using Com.CYNORIX.AutoPlay;
-using UnityEngine.SceneManagement;
-using Archon.SwissArmyLib.Utils;
 using Archon.SwissArmyLib.Coroutines;
-using CYNORIX;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,12 +1,6 @@
-using Archon.Resources;
-using Archon.Resources.Generic;
-using Archon.Resources.Static;
 using Archon.SwissArmyLib.Coroutines;
-using Archon.SwissArmyLib.Utils;
 using DG.Tweening;
 using EVROVIA;
-using Google2u;
-using Stores;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,7 +7,7 @@ using Root;
 
 using EnhancedUI.EnhancedScroller;
 
-namespace DORLAVIA
+namespace EVROVIA
 {
     /// <summary>
     /// Leaderboard tab controller. Rank lists and the player's own row arrive asynchronously
@@ -479,9 +479,7 @@ namespace DORLAVIA
             if (m_Mode == Mode.Level && boardId == m_ConfigData.levelBest)
             {
                 m_MainUserUI.gameObject.SetActive(true);
-                // The two scores are swapped on purpose: score2 goes before score1 in
-                // SetDataLevel's parameter order.
-                m_MainUserUI.SetDataLevel(rank, userId, score2, score1);
+                m_MainUserUI.SetDataLevel(rank, userId, score1, score2);
             }
         }
     }

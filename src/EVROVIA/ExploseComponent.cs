@@ -2,17 +2,6 @@ namespace EVROVIA
 {
 	using UnityEngine;
 	using DG.Tweening;
-	/// <summary>
-	/// Flags enum, so Both has the vertical and horizontal bits set together.
-	/// </summary>
-	[System.Flags]
-	public enum LaserType
-	{
-		Vertical = 1,
-		Horizontal = 2,
-		Both = Vertical | Horizontal
-	}
-
 	public class ExploseComponent
 	{
 		public GameObject ObjV;

@@ -14,7 +14,7 @@ namespace EVROVIA
 
     public enum LaserType
     {
-        Verticle,
+        Vertical,
         Horizontal,
         Both,
         Around
@@ -24,7 +24,8 @@ namespace EVROVIA
     {
         Classic,
         Level,
-        OneHundred
+        OneHundred,
+        Practice
     }
 
     public enum PopupShopObjRaise

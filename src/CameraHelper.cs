@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public static class CameraHelper
+{
+    /// <summary>
+    /// Half the visible world width of the main (orthographic) camera.
+    /// </summary>
+    public static float MainCamHalfWidth
+    {
+        get
+        {
+            Camera cam = Camera.main;
+            return cam.orthographicSize * cam.aspect;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+namespace EVROVIA
+{
+	using UnityEngine;
+
+	public class SoundComponent
+	{
+		public AudioClip Clip;
+
+		public SoundComponent(AudioClip clip)
+		{
+			Clip = clip;
+		}
+	}
+}

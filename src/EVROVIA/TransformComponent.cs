@@ -1,0 +1,14 @@
+namespace EVROVIA
+{
+	using UnityEngine;
+
+	public class TransformComponent
+	{
+		public Transform Value;
+
+		public TransformComponent(Transform value)
+		{
+			Value = value;
+		}
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// The laser beam prefabs, and how long a beam or an explosion line stays shown.
+/// </summary>
+[CreateAssetMenu(menuName = "Config/Laser Effect")]
+public class LaserEffectConfig : ScriptableObject {
+    public const float DEFAULT_EFFECT_TIME = 0.3f;
+
+    public Transform LaserV;
+    public Transform LaserH;
+    public float EffectTime = DEFAULT_EFFECT_TIME;
+}
