@@ -245,8 +245,11 @@ public class LevelEditorController : MonoBehaviour
             if (typeData != null)
             {
                 // Pattern coordinates are local, so they are turned back into grid coordinates for
-                // placement.
-                SpawnObstacle(data, rows.x + data.Row, cols.x + data.Col, typeData, i);
+                // placement and for the dictionary, which holds grid coordinates.
+                ObstacleData gridData = data.Clone();
+                gridData.Row += rows.x;
+                gridData.Col += cols.x;
+                SpawnObstacle(gridData, typeData, i);
             }
         }
         m_IsSpawn = true;

@@ -591,6 +591,7 @@ namespace EVROVIA
 
 		private int SpawnObsById (int typeId) {
 			ObstacleData data = new ObstacleData ();
+			data.TypeID = typeId;
 			// Every spawned obstacle starts one row below the outside row m_TotalRow - 1, so it is
 			// visible at once.
 			data.Row = m_TotalRow - 2;

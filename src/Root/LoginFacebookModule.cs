@@ -71,6 +71,7 @@ namespace Root
 
 			if (!FB.IsInitialized) {
 				Invoke(callback, false);
+				return;
 			}
                             
 			FB.Init(null, null, null);
