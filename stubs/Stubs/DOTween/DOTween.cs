@@ -15,47 +15,9 @@ namespace DG.Tweening
 			return Add(new Sequence());
 		}
 
-		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-		{
-			return Add(new TweenerCore<float>(getter, setter, endValue, duration, TweenMath.Lerp));
-		}
-
 		public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
 		{
 			return Add(new TweenerCore<int>(getter, setter, endValue, duration, TweenMath.Lerp));
-		}
-
-		public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
-		{
-			return Add(new TweenerCore<Vector2>(getter, setter, endValue, duration, TweenMath.Lerp));
-		}
-
-		public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
-		{
-			return Add(new TweenerCore<Vector3>(getter, setter, endValue, duration, TweenMath.Lerp));
-		}
-
-		public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-		{
-			return Add(new TweenerCore<Color>(getter, setter, endValue, duration, TweenMath.Lerp));
-		}
-
-		/// <summary>
-		/// Kills every running tween made on the target (completing it first if asked) and returns
-		/// how many there were.
-		/// </summary>
-		public static int Kill(object target, bool complete = false)
-		{
-			if (target == null)
-				return 0;
-			int count = 0;
-			foreach (Tween tween in s_Running.ToArray()) {
-				if (tween.active && tween.sequenceParent == null && ReferenceEquals(tween.target, target)) {
-					tween.Kill(complete);
-					count++;
-				}
-			}
-			return count;
 		}
 
 		/// <summary>
@@ -98,7 +60,6 @@ namespace DG.Tweening
 						continue;
 					tween.elapsed += tween.isIndependentUpdate ? unscaledDelta : scaledDelta;
 					tween.Goto(tween.elapsed);
-					// OnComplete may have restarted it, which clears isComplete.
 					if (tween.isComplete && tween.active) {
 						tween.isPlaying = false;
 						if (tween.autoKill)
@@ -134,11 +95,6 @@ namespace DG.Tweening
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			return new Vector3(Lerp(a.x, b.x, t), Lerp(a.y, b.y, t), Lerp(a.z, b.z, t));
-		}
-
-		public static Color Lerp(Color a, Color b, float t)
-		{
-			return new Color(Lerp(a.r, b.r, t), Lerp(a.g, b.g, t), Lerp(a.b, b.b, t), Lerp(a.a, b.a, t));
 		}
 	}
 }

@@ -64,12 +64,6 @@ namespace DG.Tweening
 			return this;
 		}
 
-		internal override void OnRewind()
-		{
-			m_CurrentLoop = -1;
-			m_LastTime = -1f;
-		}
-
 		internal override void OnKilled()
 		{
 			foreach (Item item in m_Items) {

@@ -23,50 +23,14 @@ namespace DG.Tweening
 			}, endValue, duration, LerpFloat(snapping));
 		}
 
-		public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-		{
-			return Make(target, () => target.position.y, y => {
-				Vector3 p = target.position;
-				p.y = y;
-				target.position = p;
-			}, endValue, duration, LerpFloat(snapping));
-		}
-
 		public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
 			return Make(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, Lerp(snapping));
 		}
 
-		public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-		{
-			return Make(target, () => target.localPosition.y, y => {
-				Vector3 p = target.localPosition;
-				p.y = y;
-				target.localPosition = p;
-			}, endValue, duration, LerpFloat(snapping));
-		}
-
 		public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
 		{
 			return Make(target, () => target.localScale, v => target.localScale = v, endValue, duration, Lerp(false));
-		}
-
-		public static Tweener DOScale(this Transform target, float endValue, float duration)
-		{
-			return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-		}
-
-		/// <summary>
-		/// Turns to the given euler angles the short way round on each axis.
-		/// </summary>
-		public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
-		{
-			var tween = new TweenerCore<Vector3>(() => target.eulerAngles, v => target.eulerAngles = v, endValue, duration,
-				TweenMath.Lerp, (start, end) => new Vector3(
-					start.x + ShortestTurn(start.x, end.x),
-					start.y + ShortestTurn(start.y, end.y),
-					start.z + ShortestTurn(start.z, end.z)));
-			return DOTween.AddWithTarget(tween, target);
 		}
 
 		/// <summary>
@@ -129,11 +93,6 @@ namespace DG.Tweening
 			}, endValue, duration, LerpFloat(false));
 		}
 
-		public static Tweener DOColor(this Graphic target, Color endValue, float duration)
-		{
-			return Make(target, () => target.color, c => target.color = c, endValue, duration, TweenMath.Lerp);
-		}
-
 		// Sprites
 
 		public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
@@ -143,11 +102,6 @@ namespace DG.Tweening
 				c.a = a;
 				target.color = c;
 			}, endValue, duration, LerpFloat(false));
-		}
-
-		public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
-		{
-			return Make(target, () => target.color, c => target.color = c, endValue, duration, TweenMath.Lerp);
 		}
 
 		private static Tweener Make<T>(object target, DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration,
@@ -171,15 +125,6 @@ namespace DG.Tweening
 				Vector3 v = TweenMath.Lerp(a, b, t);
 				return new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z));
 			};
-		}
-
-		/// <summary>
-		/// The signed turn from one angle to another, in (-180, 180].
-		/// </summary>
-		private static float ShortestTurn(float from, float to)
-		{
-			float turn = ((to - from) % 360f + 360f) % 360f;
-			return turn > 180f ? turn - 360f : turn;
 		}
 	}
 }

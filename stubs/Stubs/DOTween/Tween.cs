@@ -1,4 +1,4 @@
-// Stand-in for DOTween: the tween base, its timeline (delay, loops, callbacks) and value tweeners.
+// Stand-in for DOTween: the tween base, its timeline (loops, callbacks) and value tweeners.
 using System;
 
 namespace DG.Tweening
@@ -17,14 +17,13 @@ namespace DG.Tweening
 	}
 
 	/// <summary>
-	/// Anything that plays over time: a value tweener or a sequence. Its own timeline is the delay
-	/// followed by `loops` cycles of `duration` seconds.
+	/// Anything that plays over time: a value tweener or a sequence. Its own timeline is
+	/// `loops` cycles of `duration` seconds.
 	/// </summary>
 	public abstract class Tween
 	{
 		internal object target;
 		internal float duration;
-		internal float delay;
 		internal int loops = 1;
 		internal LoopType loopType = LoopType.Restart;
 		internal Ease ease = Ease.Unset;
@@ -32,7 +31,6 @@ namespace DG.Tweening
 		internal bool isIndependentUpdate;
 		internal bool autoKill = true;
 		internal TweenCallback onComplete;
-		internal TweenCallback onUpdate;
 		internal Sequence sequenceParent;
 
 		internal bool active = true;
@@ -51,11 +49,11 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Delay plus every cycle; an endless tween counts one cycle where a sequence places it.
+		/// Every cycle; an endless tween counts one cycle where a sequence places it.
 		/// </summary>
 		internal float FullDuration
 		{
-			get { return delay + duration * (IsEndless ? 1 : Math.Max(loops, 1)); }
+			get { return duration * (IsEndless ? 1 : Math.Max(loops, 1)); }
 		}
 
 		public void Kill(bool complete = false)
@@ -110,33 +108,13 @@ namespace DG.Tweening
 			return active;
 		}
 
-		public bool IsPlaying()
-		{
-			return active && isPlaying;
-		}
-
 		/// <summary>
-		/// Back to the start values, delay included, and plays again.
-		/// </summary>
-		public void Restart()
-		{
-			if (!active)
-				return;
-			elapsed = 0f;
-			isComplete = false;
-			OnRewind();
-			if (started)
-				Goto(0f);
-			isPlaying = true;
-		}
-
-		/// <summary>
-		/// Moves this tween to time t of its own timeline (delay included), applying its value and
-		/// calling OnUpdate, and OnComplete when the last cycle ends.
+		/// Moves this tween to time t of its own timeline, applying its value, and calling
+		/// OnComplete when the last cycle ends.
 		/// </summary>
 		internal void Goto(float t)
 		{
-			float p = t - delay;
+			float p = t;
 			if (p < 0f) {
 				if (!started)
 					return;
@@ -168,8 +146,6 @@ namespace DG.Tweening
 			m_Position = p;
 			m_LoopIndex = index;
 
-			if (onUpdate != null)
-				onUpdate();
 			if (p >= full && !isComplete) {
 				isComplete = true;
 				if (onComplete != null)
@@ -202,10 +178,6 @@ namespace DG.Tweening
 		}
 
 		internal virtual void OnStartup()
-		{
-		}
-
-		internal virtual void OnRewind()
 		{
 		}
 

@@ -48,30 +48,9 @@ namespace DG.Tweening
 			return tween;
 		}
 
-		public static T SetDelay<T>(this T tween, float delay) where T : Tween
-		{
-			tween.delay = delay;
-			return tween;
-		}
-
-		/// <summary>
-		/// False keeps a completed tween alive, so it can be restarted.
-		/// </summary>
-		public static T SetAutoKill<T>(this T tween, bool autoKillOnCompletion = true) where T : Tween
-		{
-			tween.autoKill = autoKillOnCompletion;
-			return tween;
-		}
-
 		public static T OnComplete<T>(this T tween, TweenCallback action) where T : Tween
 		{
 			tween.onComplete = action;
-			return tween;
-		}
-
-		public static T OnUpdate<T>(this T tween, TweenCallback action) where T : Tween
-		{
-			tween.onUpdate = action;
 			return tween;
 		}
 	}

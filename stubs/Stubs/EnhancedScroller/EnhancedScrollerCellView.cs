@@ -15,12 +15,5 @@ namespace EnhancedUI.EnhancedScroller
 
 		[System.NonSerialized]
 		public int dataIndex;
-
-		/// <summary>
-		/// Redraws the cell from its data; a subclass fills it in.
-		/// </summary>
-		public virtual void RefreshCellView()
-		{
-		}
 	}
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -137,46 +136,6 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		private double m_Until = -1;
-
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-		public float waitTime { get; set; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (m_Until < 0) m_Until = Time.s_UnscaledTime + waitTime;
-				if (Time.s_UnscaledTime < m_Until) return true;
-				m_Until = -1;
-				return false;
-			}
-		}
-
-		public override void Reset() { m_Until = -1; }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		private readonly Func<bool> m_Predicate;
-
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		private readonly Func<bool> m_Predicate;
-
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal enum WaitKind
@@ -208,7 +167,7 @@ namespace UnityEngine
 	}
 
 	// Steps every running coroutine: null waits a frame, WaitForSeconds scaled time,
-	// WaitForEndOfFrame the end of the frame, CustomYieldInstruction (WaitForSecondsRealtime...)
+	// WaitForEndOfFrame the end of the frame, CustomYieldInstruction
 	// until keepWaiting is false, WWW until it is done, a Coroutine until it ends; a yielded
 	// IEnumerator runs nested at once.
 	internal static class Coroutines
@@ -392,16 +351,10 @@ namespace UnityEngine
 		private static int s_FrameCount;
 		private static bool s_InFixedStep;
 
-		// Inside FixedUpdate, time and deltaTime report the fixed clock, as in the engine.
-		public static float time { get { return (float)(s_InFixedStep ? s_FixedTime : s_Time); } }
-		public static double timeAsDouble { get { return s_InFixedStep ? s_FixedTime : s_Time; } }
+		// Inside FixedUpdate, deltaTime reports the fixed clock, as in the engine.
 		public static float deltaTime { get { return s_InFixedStep ? s_FixedDeltaTime : s_DeltaTime; } }
 		public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
 		public static float unscaledTime { get { return (float)s_UnscaledTime; } }
-		public static float timeSinceLevelLoad { get { return (float)s_Time; } }
-		public static float fixedTime { get { return (float)s_FixedTime; } }
-		// Simulated: the sum of the unscaled frame times the host has run.
-		public static float realtimeSinceStartup { get { return (float)s_UnscaledTime; } }
 		public static float fixedDeltaTime { get { return s_FixedDeltaTime; } set { s_FixedDeltaTime = Math.Max(0.0001f, value); } }
 		public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
 		public static int frameCount { get { return s_FrameCount; } }
@@ -438,21 +391,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase
-	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
-	}
-
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	// The pointer the host sets with EngineHost.SetPointer; button 0 only, no touches.
@@ -466,15 +407,9 @@ namespace UnityEngine
 		private static bool s_Up;
 
 		public static Vector3 mousePosition { get { return s_Position; } }
-		public static bool mousePresent { get { return true; } }
-		public static bool touchSupported { get { return false; } }
 		public static int touchCount { get { return 0; } }
-		public static bool anyKey { get { return s_Pressed; } }
 
 		public static bool GetMouseButton(int button) { return button == 0 && s_Pressed; }
-		// True during the frame after the press (or release) was set.
-		public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up; }
 
 		public static Touch GetTouch(int index)
 		{
@@ -511,7 +446,6 @@ namespace UnityEngine
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
 		public static bool fullScreen { get; set; } = true;
-		public static Rect safeArea { get { return new Rect(0f, 0f, s_Width, s_Height); } }
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
@@ -524,21 +458,7 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
-	}
-
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
 	}
 
 	public static class Application
@@ -547,11 +467,6 @@ namespace UnityEngine
 		private static NetworkReachability s_Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string version { get { return "1.0"; } }
-		public static int targetFrameRate { get; set; } = -1;
 
 		// Default: env UNITY_PERSISTENT_DATA_PATH, else <temp>/unity-persistent; created on use.
 		public static string persistentDataPath
@@ -573,17 +488,12 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return s_Reachability; } }
 
 		public static void SetInternetReachability(NetworkReachability reachability) { s_Reachability = reachability; }
-
-		// Sends OnApplicationQuit; the host decides when to stop running frames.
-		public static void Quit() { EngineHost.SendApplicationQuit(); }
 	}
 
 	// Messages go to the console; warnings start with "WARNING: " and errors with "ERROR: ".
 	public static class Debug
 	{
 		private static readonly object s_Lock = new object();
-
-		public static bool isDebugBuild { get { return false; } }
 
 		private static void Write(string prefix, object message)
 		{
@@ -597,32 +507,11 @@ namespace UnityEngine
 		public static void Log(object message) { Write(string.Empty, message); }
 		public static void Log(object message, Object context) { Write(string.Empty, message); }
 		public static void LogWarning(object message) { Write("WARNING: ", message); }
-		public static void LogWarning(object message, Object context) { Write("WARNING: ", message); }
 		public static void LogError(object message) { Write("ERROR: ", message); }
-		public static void LogError(object message, Object context) { Write("ERROR: ", message); }
 		public static void LogException(Exception exception) { Write("ERROR: ", exception); }
-		public static void LogException(Exception exception, Object context) { Write("ERROR: ", exception); }
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Write(string.Empty, string.Format(CultureInfo.InvariantCulture, format, args));
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			Write("WARNING: ", string.Format(CultureInfo.InvariantCulture, format, args));
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			Write("ERROR: ", string.Format(CultureInfo.InvariantCulture, format, args));
-		}
 
 		// Nothing is drawn without a scene view.
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
 	}
 
 	// Assets the host registered under a path (no extension, '/' separated).
@@ -641,8 +530,6 @@ namespace UnityEngine
 			if (asset is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
 			return null;
 		}
-
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
@@ -670,8 +557,6 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 
 		public static T[] LoadAll<T>(string path) where T : Object
 		{

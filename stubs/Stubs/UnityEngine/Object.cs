@@ -10,14 +10,6 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
 		HideAndDontSave = 61
 	}
 
@@ -52,7 +44,6 @@ namespace UnityEngine
 		// A destroyed object compares equal to null, like the engine's objects.
 		public static bool operator ==(Object x, Object y) { return CompareObjects(x, y); }
 		public static bool operator !=(Object x, Object y) { return !CompareObjects(x, y); }
-		public static implicit operator bool(Object exists) { return !CompareObjects(exists, null); }
 
 		private static bool CompareObjects(Object a, Object b)
 		{
@@ -88,49 +79,9 @@ namespace UnityEngine
 			return Cloner.Instantiate(original, null, false, null, null);
 		}
 
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, null, null);
-		}
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{
-			return Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Cloner.Instantiate(original, null, false, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Instantiate(original, parent, false, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Instantiate(original, null, false, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, false, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, null, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, false, position, rotation);
 		}
 
 		// Takes effect at the end of the frame in which t seconds (scaled) have passed.
@@ -150,40 +101,6 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (GameObject go in Engine.LiveGameObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (type.IsInstanceOfType(go)) return go;
-				foreach (Component c in go.m_Components)
-				{
-					if (type.IsInstanceOfType(c)) return c;
-				}
-			}
-			return null;
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> found = new List<T>();
-			foreach (GameObject go in Engine.LiveGameObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				if (go is T g) found.Add(g);
-				foreach (Component c in go.m_Components)
-				{
-					if (c is T t) found.Add(t);
-				}
-			}
-			return found.ToArray();
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -193,10 +110,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_ActiveSelf = true;
 		[NonSerialized] private string m_Tag = "Untagged";
 		[NonSerialized] private int m_Layer;
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name)
 		{
@@ -334,43 +247,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in m_Components)
-			{
-				if (c is T t && !c.m_Destroyed) list.Add(t);
-			}
-			return list.ToArray();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			return m_Transform.FindInChildren<T>(includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> list = new List<T>();
 			m_Transform.CollectInChildren(list, includeInactive);
 			return list.ToArray();
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				if (!t.m_GameObject.activeInHierarchy) continue;
-				T found = t.m_GameObject.GetComponent<T>();
-				if (found != null) return found;
-			}
-			return default(T);
 		}
 
 		// First active object with this name ("a/b" paths are followed from a root object).
@@ -388,17 +269,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.LiveGameObjects())
-			{
-				if (go.activeInHierarchy && go.m_Tag == tag) return go;
-			}
-			return null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -415,16 +285,10 @@ namespace UnityEngine
 			else m_GameObject.name = value;
 		}
 
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 		public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public bool TryGetComponent<T>(out T component) { return m_GameObject.TryGetComponent(out component); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
 
 		// Registration hooks for cameras and colliders.
 		internal virtual void OnAttached() { }
@@ -483,14 +347,6 @@ namespace UnityEngine
 			if (routine != null && routine.m_Owner == this) Coroutines.Stop(routine);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in m_Coroutines.ToArray())
-			{
-				if (c.m_Root == routine) Coroutines.Stop(c);
-			}
-		}
-
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in m_Coroutines.ToArray())
@@ -498,8 +354,6 @@ namespace UnityEngine
 				Coroutines.Stop(c);
 			}
 		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class ScriptableObject : Object
@@ -574,11 +428,6 @@ namespace UnityEngine
 			}
 			s_MessageCache[key] = found;
 			return found;
-		}
-
-		internal static bool HasMessage(Object target, string message)
-		{
-			return FindMessage(target.GetType(), message, 0) != null;
 		}
 
 		// Calls the message if the object has it; exceptions are logged, as the engine does.
@@ -998,7 +847,6 @@ namespace UnityEngine
 {
 	public enum Space
 	{
-		World = 0,
 		Self = 1
 	}
 
@@ -1043,8 +891,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 
 		public Vector3 TransformPoint(Vector3 point)
 		{
@@ -1059,15 +905,6 @@ namespace UnityEngine
 			return new Vector3(SafeDivide(v.x, m_LocalScale.x), SafeDivide(v.y, m_LocalScale.y), SafeDivide(v.z, m_LocalScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-		public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			Vector3 v = m_LocalRotation * Vector3.Scale(m_LocalScale, vector);
-			return (object)m_Parent == null ? v : m_Parent.TransformVector(v);
-		}
-
 		private static float SafeDivide(float a, float b) { return b == 0f ? 0f : a / b; }
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -1077,36 +914,10 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			if (relativeTo == Space.World) position += translation;
-			else position += TransformDirection(translation);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
 		public Transform parent
 		{
 			get { return m_Parent; }
 			set { SetParent(value, true); }
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while ((object)t.m_Parent != null) t = t.m_Parent;
-				return t;
-			}
 		}
 
 		public void SetParent(Transform parent) { SetParent(parent, true); }
@@ -1157,15 +968,6 @@ namespace UnityEngine
 			if ((object)parent != null) parent.m_Children.Add(this);
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; (object)t != null; t = t.m_Parent)
-			{
-				if ((object)t == (object)parent) return true;
-			}
-			return false;
-		}
-
 		public int childCount { get { return m_Children.Count; } }
 
 		public Transform GetChild(int index)
@@ -1197,41 +999,7 @@ namespace UnityEngine
 			return current;
 		}
 
-		public int GetSiblingIndex() { return (object)m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this); }
-
-		public void SetSiblingIndex(int index)
-		{
-			if ((object)m_Parent == null) return;
-			List<Transform> siblings = m_Parent.m_Children;
-			siblings.Remove(this);
-			siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
-		}
-
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in m_Children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
-
-		internal T FindInChildren<T>(bool includeInactive)
-		{
-			if (!includeInactive && !m_GameObject.activeInHierarchy) return default(T);
-			T found = m_GameObject.GetComponent<T>();
-			if (found != null) return found;
-			foreach (Transform child in m_Children)
-			{
-				found = child.FindInChildren<T>(includeInactive);
-				if (found != null) return found;
-			}
-			return default(T);
-		}
 
 		internal void CollectInChildren<T>(List<T> into, bool includeInactive)
 		{
@@ -1253,12 +1021,6 @@ namespace UnityEngine
 	// localPosition.xy. One world unit is one screen pixel for UI objects (see RectTransformUtility).
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis
-		{
-			Horizontal = 0,
-			Vertical = 1
-		}
-
 		[NonSerialized] private Vector2 m_AnchoredPosition;
 		[NonSerialized] private Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
 		[NonSerialized] private Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
@@ -1299,57 +1061,7 @@ namespace UnityEngine
 
 		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
 
-		public Vector3 anchoredPosition3D
-		{
-			get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-			set
-			{
-				m_AnchoredPosition = new Vector2(value.x, value.y);
-				m_LocalPosition.z = value.z;
-			}
-		}
-
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-
-		public Vector2 anchorMin
-		{
-			get { return m_AnchorMin; }
-			set { m_AnchorMin = value; }
-		}
-
-		public Vector2 anchorMax
-		{
-			get { return m_AnchorMax; }
-			set { m_AnchorMax = value; }
-		}
-
-		public Vector2 pivot
-		{
-			get { return m_Pivot; }
-			set { m_Pivot = value; }
-		}
-
-		public Vector2 offsetMin
-		{
-			get { return m_AnchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-			set
-			{
-				Vector2 delta = value - offsetMin;
-				m_SizeDelta -= delta;
-				m_AnchoredPosition += Vector2.Scale(delta, Vector2.one - m_Pivot);
-			}
-		}
-
-		public Vector2 offsetMax
-		{
-			get { return m_AnchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
-			set
-			{
-				Vector2 delta = value - offsetMax;
-				m_SizeDelta += delta;
-				m_AnchoredPosition += Vector2.Scale(delta, m_Pivot);
-			}
-		}
 
 		// The rect in this transform's own space (the pivot is the origin).
 		public Rect rect
@@ -1360,25 +1072,6 @@ namespace UnityEngine
 				Vector2 size = m_SizeDelta + Vector2.Scale(parentSize, m_AnchorMax - m_AnchorMin);
 				return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
 			}
-		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Vector2 parentSize = m_Parent is RectTransform parentRect ? parentRect.rect.size : Vector2.zero;
-			int i = (int)axis;
-			Vector2 sd = m_SizeDelta;
-			sd[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-			m_SizeDelta = sd;
-		}
-
-		// Corners in world space: bottom-left, top-left, top-right, bottom-right.
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			Rect r = rect;
-			fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-			fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-			fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-			fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
 		}
 	}
 
@@ -1413,99 +1106,15 @@ namespace UnityEngine
 		public HeaderAttribute(string header) { this.header = header; }
 	}
 
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = true)]
-	public class SpaceAttribute : PropertyAttribute
-	{
-		public readonly float height;
-
-		public SpaceAttribute() { height = 8f; }
-		public SpaceAttribute(float height) { this.height = height; }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : PropertyAttribute
-	{
-		public readonly string tooltip;
-
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : PropertyAttribute
-	{
-		public readonly float min;
-		public readonly float max;
-
-		public RangeAttribute(float min, float max)
-		{
-			this.min = min;
-			this.max = max;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TextAreaAttribute : PropertyAttribute
-	{
-		public readonly int minLines;
-		public readonly int maxLines;
-
-		public TextAreaAttribute() { minLines = 3; maxLines = 3; }
-
-		public TextAreaAttribute(int minLines, int maxLines)
-		{
-			this.minLines = minLines;
-			this.maxLines = maxLines;
-		}
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class MultilineAttribute : PropertyAttribute
-	{
-		public readonly int lines;
-
-		public MultilineAttribute() { lines = 3; }
-		public MultilineAttribute(int lines) { this.lines = lines; }
-	}
-
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class CreateAssetMenuAttribute : Attribute
 	{
 		public string menuName { get; set; }
-		public string fileName { get; set; }
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute
 	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteAlways : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute
-	{
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName) { componentMenu = menuName; }
-		public AddComponentMenu(string menuName, int order) { componentMenu = menuName; componentOrder = order; }
-
-		public string componentMenu { get; }
-		public int componentOrder { get; }
-	}
-
-	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
-	public sealed class ContextMenu : Attribute
-	{
-		public ContextMenu(string itemName) { menuItem = itemName; }
-
-		public string menuItem { get; }
 	}
 
 	// AddComponent adds the listed components first when the object lacks them.
@@ -1517,19 +1126,6 @@ namespace UnityEngine
 		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
-		}
 
 		internal Type[] Types() { return new[] { m_Type0, m_Type1, m_Type2 }; }
 	}

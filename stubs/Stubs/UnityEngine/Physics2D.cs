@@ -7,12 +7,8 @@ namespace UnityEngine
 	public abstract class Collider2D : Behaviour
 	{
 		[SerializeField] private Vector2 m_Offset;
-		[SerializeField] private bool m_IsTrigger;
 
 		public Vector2 offset { get { return m_Offset; } set { m_Offset = value; } }
-		public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-
-		public abstract Bounds bounds { get; }
 
 		internal override void OnAttached() { Physics2D.s_Colliders.Add(this); }
 		internal override void OnDetached() { Physics2D.s_Colliders.Remove(this); }
@@ -45,7 +41,7 @@ namespace UnityEngine
 		}
 
 		// Axis-aligned world box around the (possibly rotated) collider; zero depth at the object's z.
-		public override Bounds bounds
+		public Bounds bounds
 		{
 			get
 			{
@@ -154,21 +150,16 @@ namespace UnityEngine
 		internal Collider2D m_Collider;
 
 		public Vector2 centroid { get { return m_Centroid; } set { m_Centroid = value; } }
-		public Vector2 point { get { return m_Point; } set { m_Point = value; } }
 		public Vector2 normal { get { return m_Normal; } set { m_Normal = value; } }
 		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-		public float fraction { get { return m_Fraction; } set { m_Fraction = value; } }
 		public Collider2D collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-
-		public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
 	}
 
 	public static class Physics2D
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = -1;
 
 		internal static readonly List<Collider2D> s_Colliders = new List<Collider2D>();
 
@@ -181,19 +172,6 @@ namespace UnityEngine
 			int count = Math.Min(hits.Count, results.Length);
 			for (int i = 0; i < count; i++) results[i] = hits[i];
 			return count;
-		}
-
-		public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction,
-			float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return CircleCastHits(origin, radius, direction, distance, layerMask).ToArray();
-		}
-
-		public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction,
-			float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			List<RaycastHit2D> hits = CircleCastHits(origin, radius, direction, distance, layerMask);
-			return hits.Count > 0 ? hits[0] : default(RaycastHit2D);
 		}
 
 		private static List<RaycastHit2D> CircleCastHits(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)

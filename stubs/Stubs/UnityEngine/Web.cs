@@ -110,13 +110,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
 		// A key saved with another type gives the default, as in the engine.
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 
 		public static bool HasKey(string key)
@@ -160,7 +156,6 @@ namespace UnityEngine
 		private readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 
 		public Dictionary<string, string> headers
 		{
@@ -207,10 +202,6 @@ namespace UnityEngine
 		{
 		}
 
-		public WWW(string url, byte[] postData) : this(url, postData, null)
-		{
-		}
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
@@ -218,15 +209,12 @@ namespace UnityEngine
 			m_Task = Task.Run(() => Run(url, postData, headerCopy));
 		}
 
-		public string url { get { return m_Url; } }
-		public bool isDone { get { return m_Done; } }
 		public override bool keepWaiting { get { return !m_Done; } }
 
 		// null on success; "HTTP <code>" for an error status, else the exception's message.
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done && m_Bytes != null ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done && m_Bytes != null ? new UTF8Encoding(false).GetString(m_Bytes) : string.Empty; } }
-		public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
 
 		internal void WaitUntilDone()
 		{
