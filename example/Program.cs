@@ -9,7 +9,7 @@ using UnityEngine;
 namespace Example
 {
     /// <summary>
-    /// One command a line: event NAME | press X Y | release | click NAME | type NAME TEXT... |
+    /// One command a line: event NAME | press X Y | drag VALUE | release | click NAME | type NAME TEXT... |
     /// wait SECONDS | frames N | fblogin USERID | reward on|off | internet on|off | pause on|off |
     /// state | quit. A few frames run after each command; the end of input quits too.
     /// </summary>
@@ -64,6 +64,9 @@ namespace Example
                     break;
                 case "press":
                     scene.PressAt(new Vector2(Number(arg), Number(words[2])));
+                    break;
+                case "drag":
+                    scene.DragNavBar(Number(arg));
                     break;
                 case "release":
                     scene.Release();

@@ -114,9 +114,24 @@ namespace Example
             EngineHost.SetPointer(m_Pointer, true);
         }
 
+        /// <summary>
+        /// Holds the pointer on the nav bar, below the launch point, and drags it to value: the
+        /// cosine of the aim angle.
+        /// </summary>
+        public void DragNavBar(float value)
+        {
+            PressAt((Vector2)LaunchPoint + new Vector2(0f, -1f));
+            Navigator.OnBeginDrag();
+            GameObject.Find("NavBar").GetComponent<Slider>().value = value;
+        }
+
+        /// <summary>
+        /// Lets the pointer go, ending a nav bar drag too.
+        /// </summary>
         public void Release()
         {
             EngineHost.SetPointer(m_Pointer, false);
+            Navigator.OnEndDrag();
         }
 
         /// <summary>

@@ -228,9 +228,7 @@ namespace Tests
 
 			// Still pressed, the nav bar takes over and aims 30 degrees right: the line stops 5 dots
 			// after its bounce on the wall, and off the tutorial's target the release shoots nothing.
-			s.Navigator.OnBeginDrag();
-			GameObject.Find("NavBar").GetComponent<Slider>().value = Mathf.Cos(30f * Mathf.Deg2Rad);
-			s.PressAt((Vector2)s.LaunchPoint + new Vector2(0f, -1f));
+			s.DragNavBar(Mathf.Cos(30f * Mathf.Deg2Rad));
 			s.Frames(2);
 			Assert.InRange(Play.ShownDots(), 6, s.PreviewData.NumberBalls - 2);
 			Assert.True(arrow.Find("Off").gameObject.activeSelf);
