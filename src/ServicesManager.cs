@@ -34,7 +34,6 @@ public class ServicesManager : Singleton<ServicesManager>
 	private IScoreService m_Score;
 	private ILeaderBoardService m_LeaderBoard;
 	private IABTestService m_ABTest;
-	private ILoadResourceService m_LoadResource;
 
 	/// <summary>
 	/// The login the player uses now: the Facebook one once its sign-in succeeded, else the
@@ -111,7 +110,6 @@ public class ServicesManager : Singleton<ServicesManager>
 		m_Score = new ScoreModule(this, m_DataSecure);
 		m_LeaderBoard = new LeaderBoardModule(this, m_Json);
 		m_ABTest = new ABTestModule(m_DataNormal);
-		m_LoadResource = new UnityLoadResource();
 	}
 
 	/// <summary>
