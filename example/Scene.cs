@@ -447,7 +447,7 @@ namespace Example
             Fields(Classic, "m_Camera", Camera, "m_ParentObj", world.Find("Obstacles"), "m_ParentHP", hpLabels,
                 "m_TotalRow", Rows, "m_TotalColumn", Columns, "m_Space", Space, "m_SpaceAtBorder", Border,
                 "m_PlayArea", PlayArea, "m_AnchorsPlayArea", new AnchorByPlayArea[0],
-                "m_GamePlayData", GamePlayData, "m_HitEffectConfig", hitEffect,
+                "m_GamePlayData", GamePlayData, "m_GameProgress", GameProgressData, "m_HitEffectConfig", hitEffect,
                 "m_LaserEffectConfig", laserEffect, "m_MoveDownEffect", MoveDownEffect,
                 "m_ContinueEffect", world.Find("ContinueEffect").gameObject);
 

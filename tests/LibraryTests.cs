@@ -103,6 +103,7 @@ namespace Tests
 			// 6 rows, 7 true columns (normal columns -3..3); ids as ClassicController fills them.
 			var table = new LevelTableComponent(6, 7);
 			Components.LevelTable = table;
+			foreach (int id in Components.MapObstacle.GetArrayObjID()) Components.Remove(id); // an earlier game's
 			var ids = new List<int>();
 			void Put(int id, int row, int col, bool isStatic = false, bool goThrough = false, bool disabled = false, int hp = -1)
 			{

@@ -183,6 +183,13 @@ namespace Tests
 			s.Frames(1);
 			Assert.Empty(Components.MapObstacle.GetArrayObjID());
 			Assert.All(objects, go => Assert.True(go == null));
+
+			// A new game after the menu shoots the base count again.
+			s.Raise("TEST_START_NEW");
+			rec.Clear();
+			Play.Shoot(s, Vector3.up);
+			Assert.True(Play.TurnEnded(rec));
+			Assert.Equal(3, s.BallData.NumberBalls);
 		}
 
 		[Fact]
@@ -244,6 +251,15 @@ namespace Tests
 			Assert.False(hand.activeSelf);
 			Assert.True(Play.TurnEnded(rec));
 			Assert.True(Systems.Tutorial.IsDoneTutorial());
+
+			// Tutorial done, the nav bar aims: the value dragged to before still aims there.
+			s.Wait(0.6f);
+			rec.Clear();
+			s.DragNavBar(Mathf.Cos(30f * Mathf.Deg2Rad));
+			s.Frames(2);
+			s.Release();
+			s.Frames(1);
+			Assert.Equal(Mathf.Cos(30f * Mathf.Deg2Rad), ((Vector3)rec.Last(GameEvent.TEST_SHOT_BALL)[1]).x, 2);
 		}
 
 		[Theory]
@@ -407,15 +423,17 @@ namespace Tests
 			Assert.Equal(new[] { "1 " + nick + " 4" }, Play.LBRows(s));
 			Assert.Equal("1 " + nick + " 4", Play.RowText(s.LBOwnRank));
 
-			// Pause sends the kept bests of all three boards.
-			s.GameProgressData.BestTurnClassic = 12;
-			ServicesManager.Score().SetNewBestHighScore(12, s.LeaderBoardData.classicTurn);
+			// A classic game of three turns, then a shorter one: pause sends the best of them.
+			s.Raise("TEST_START_NEW");
+			for (int turn = 0; turn < 3; turn++) s.Raise("TEST_END_TURN", s.LaunchPoint);
+			s.Raise("TEST_START_NEW");
+			s.Raise("TEST_END_TURN", s.LaunchPoint);
 			s.Click("PauseButton");
 			string board = null;
-			Assert.True(Host.RunUntil(() => (board = Fetch(s.LeaderBoardData.classicTurn, nick)).Contains("\"score\":12")), board);
+			Assert.True(Host.RunUntil(() => (board = Fetch(s.LeaderBoardData.classicTurn, nick)).Contains("\"score\":3")), board);
 
 			Assert.True(s.Click("LBClassicButton"));
-			Assert.True(Host.RunUntil(() => Play.LBRows(s).Contains("1 " + nick + " 12") && s.LBOwnRank.gameObject.activeSelf));
+			Assert.True(Host.RunUntil(() => Play.LBRows(s).Contains("1 " + nick + " 3") && s.LBOwnRank.gameObject.activeSelf));
 			Assert.False(s.LBOwnRank.transform.Find("StarObj").gameObject.activeSelf);
 		}
 

@@ -297,6 +297,7 @@ namespace EVROVIA
             m_PauseBox = new Bounds(center, new Vector3(width * 1f, height * 1f, 10));
 
             m_BallSizeSquare = m_BallData.Radius * m_BallData.Radius;
+            m_NumBall = m_BallData.NumberBalls;
             m_IsBallRunning = false;
             // Cosine and sine of 2 degrees, used to rotate a looping direction 2 degrees
             // counter-clockwise in a black hole.

@@ -24,6 +24,7 @@ namespace EVROVIA
 		[SerializeField] AnchorByPlayArea[] m_AnchorsPlayArea;
 
 		[SerializeField] GamePlayData m_GamePlayData;
+		[SerializeField] GameProgressData m_GameProgress;
 
 		[Header ("Config Effect")]
 		[SerializeField] ObsHitEffectConfig m_HitEffectConfig;
@@ -134,6 +135,8 @@ namespace EVROVIA
 
 				case GameEvent.TEST_END_TURN:
 					{
+						// m_WaveIndex counts the turns of this game, the one ending included.
+						m_GameProgress.BestTurnClassic = Mathf.Max (m_GameProgress.BestTurnClassic, m_WaveIndex);
 						// Activated lasers, add-ball pickups and direction changers are disabled
 						// before the move, so they are skipped by the move-down loop.
 						UpdateObstacleEndTurn ();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace EVROVIA
 {
@@ -17,7 +18,7 @@ namespace EVROVIA
         }
 
         /// <summary>
-        /// Back to straight up and not dragging.
+        /// Back to straight up, the slider too, and not dragging.
         /// </summary>
         public void ResetValue()
         {
@@ -25,6 +26,7 @@ namespace EVROVIA
             {
                 return;
             }
+            GetComponent<Slider>().value = 0f;
             m_Preview.SetNavBarValue(0f);
             m_Preview.SetDragNavBar(false);
         }
