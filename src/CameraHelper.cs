@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Sizes read from the main camera.
+/// </summary>
 public static class CameraHelper
 {
     /// <summary>

@@ -5,9 +5,7 @@ using UnityEngine;
 /// </summary>
 [CreateAssetMenu(menuName = "Config/Laser Effect")]
 public class LaserEffectConfig : ScriptableObject {
-    public const float DEFAULT_EFFECT_TIME = 0.3f;
-
     public Transform LaserV;
     public Transform LaserH;
-    public float EffectTime = DEFAULT_EFFECT_TIME;
+    public float EffectTime = 0.3f;
 }

@@ -2,7 +2,6 @@ using System;
 using Facebook.Unity;
 using AppodealAds.Unity.Api;
 using Root;
-using UnityEngine;
 
 /// <summary>
 /// Holds the game's services. Put in the scene before anything asks for a service: its Awake

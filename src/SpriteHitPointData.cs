@@ -16,7 +16,7 @@ public class SpriteHitPointData : ScriptableObject {
             return null;
         }
 
-        int count = MaxHitPoints == null ? 0 : System.Math.Min(Sprites.Length, MaxHitPoints.Length);
+        int count = MaxHitPoints == null ? 0 : Mathf.Min(Sprites.Length, MaxHitPoints.Length);
         for (int i = 0; i < count; i++)
         {
             if (hitPoint <= MaxHitPoints[i])

@@ -15,7 +15,7 @@ public static class TransformHelper
         float sizeWidth = size.x;
         float sizeHeight = size.y;
 
-        int quarters = (int)System.Math.Round(angleZ / 90f);
+        int quarters = Mathf.RoundToInt(angleZ / 90f);
         if (quarters % 2 != 0)
         {
             sizeWidth = size.y;

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 13: pop-ups and effects on their prefab layouts.
+	// Pop-ups and effects on their prefab layouts.
 	public class EffectTests
 	{
 		public EffectTests() { Host.Reset(); }
@@ -229,7 +229,8 @@ namespace Tests
 			File.WriteAllBytes(clip, bytes);
 			VideoPlayer Video(string url)
 			{
-				var go = new GameObject("Video", typeof(RectTransform));
+				var go = new GameObject("Video");
+				go.AddComponent<RectTransform>();
 				go.SetActive(false);
 				go.AddComponent<VideoPlayer>();
 				go.AddComponent<RawImage>();

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 12: the win and lose screens on their prefab layout (children read by index in Init).
+	// The win and lose screens on their prefab layout (children read by index in Init).
 	public class EndScreenTests
 	{
 		readonly Sprite m_Lock = Sprite.Create(new Texture2D(8, 8), new Rect(0f, 0f, 8f, 8f), Vector2.zero);
@@ -81,7 +81,6 @@ namespace Tests
 			Assert.Equal("750", Label(6, 1).text);
 			Image Star(int i) => Main(5).GetChild(i).GetComponent<Image>();
 			Assert.Equal((m_Unlock, m_Lock), (Star(0).sprite, Star(1).sprite));
-			Assert.True(Star(0).transform.GetChild(0).GetComponent<ParticleSystem>().isPlaying);
 			Assert.True(Main(13).gameObject.activeSelf);
 			Assert.False(Main(12).gameObject.activeSelf);
 

@@ -142,7 +142,7 @@ namespace Tests
 			Assert.Equal(new[] { 0, 0, 0, 9 }, ids.Select(Hp));
 			Assert.Equal(new[] { false, false, false, true }, ids.Select(Groups.IsLive));
 			Assert.Equal(ids[3], Components.LevelTable.GetObjID(3, 4));
-			Assert.True(GameObject.Find("ContinueFx0") != null);
+			Assert.All(GameObject.Find("ContinueEffect").transform.Cast<Transform>(), fx => Assert.True(fx.gameObject.activeSelf));
 		}
 
 		[Theory]
@@ -179,7 +179,7 @@ namespace Tests
 			Vector3 landing = (Vector3)rec.Last(GameEvent.UPDATE_NEXT_POS)[0];
 			Assert.Equal(1, rec.Count(GameEvent.UPDATE_NEXT_POS));
 			Assert.Equal(landing, (Vector3)rec.Last(GameEvent.TEST_END_TURN)[0]);
-			Assert.All(balls, id => Assert.True(Vector3.Distance(landing, Components.MapBall.Get(id).Position) < 0.001f));
+			Assert.All(balls, id => Assert.True((landing - Components.MapBall.Get(id).Position).magnitude < 0.001f));
 			if (early == "TEST_BALLS_BACK")
 			{
 				Assert.Equal(launch, landing);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 11: the level editor tool on its scene. Grid: 13 columns (-6..6) x 12 rows, space 0.1,
+	// The level editor tool on its scene. Grid: 13 columns (-6..6) x 12 rows, space 0.1,
 	// border 0.5, play area 15.2 x 14.1 at the origin, so a cell is 1 x 1 and cell (row, col)
 	// sits at (1.1 col, -6.55 + 1.1 row).
 	public class LevelEditorTests
@@ -87,7 +87,7 @@ namespace Tests
 
 		ObstacleBehaviour Named(string name) => Spawned().Single(b => b.name == name);
 
-		static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-3f, expected + " != " + actual);
+		static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual);
 
 		[Fact]
 		public void EditsALevel()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Job 10: guest and Facebook login modules against the scoreboard server stand-in.
+	// Guest and Facebook login modules against the scoreboard server stand-in.
 	public class LoginTests : IClassFixture<ScoreServerFixture>
 	{
 		readonly ScoreServerFixture m_Server;

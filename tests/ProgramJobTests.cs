@@ -52,7 +52,6 @@ namespace Tests
 				// No Facebook session from an earlier test: a fresh device.
 				typeof(Facebook.Unity.AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
 			}
-			UnityEngine.Random.InitState(20240611);
 			Scene scene = Scene.Build();
 			// What a fresh run starts from: these statics outlive a scene.
 			Components.GameMode = Mode.Classic;
@@ -140,7 +139,7 @@ namespace Tests
 
 		/// <summary>The leaderboard rows shown, "rank name score", top first.</summary>
 		public static string[] LBRows(Scene s) => s.LBScroller.ScrollRect.content.Cast<Transform>().Select(t => t.GetComponent<LBUserUI>())
-			.Where(c => c.gameObject.activeSelf).OrderBy(c => c.dataIndex).Select(RowText).ToArray();
+			.Where(c => c.gameObject.activeSelf).OrderByDescending(c => c.GetComponent<RectTransform>().anchoredPosition.y).Select(RowText).ToArray();
 
 		public static string RowText(LBUserUI row)
 		{
@@ -149,11 +148,11 @@ namespace Tests
 		}
 	}
 
-	// Jobs 1-8, one test each, through the example's scene.
+	// The game jobs, one test each, through the example's scene.
 	public class ProgramJobTests
 	{
 		[Fact]
-		public void Job1_ClassicSpawnsAWaveMovesItDownAndClearsOnMenu()
+		public void ClassicSpawnsAWaveMovesItDownAndClearsOnMenu()
 		{
 			Scene s = Play.Start(out var rec);
 			s.Raise("TEST_START_NEW");
@@ -175,7 +174,7 @@ namespace Tests
 			{
 				ObstacleComponent o = Components.MapObstacle.Get(id);
 				Vector3 at = Components.MapTransform.Get(id).Value.localPosition;
-				Assert.True(Vector3.Distance(Systems.ObsPos.GetObstaclePosition(7, o.Col, 1, 1), at) < 0.01f, "not moved down: " + at);
+				Assert.True((Systems.ObsPos.GetObstaclePosition(7, o.Col, 1, 1) - at).magnitude < 0.01f, "not moved down: " + at);
 			}
 
 			var objects = Play.Live().Select(id => Components.MapTransform.Get(id).Value.gameObject).ToArray();
@@ -193,7 +192,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job2_AShotDamagesPicksUpAndEndsTheTurn()
+		public void AShotDamagesPicksUpAndEndsTheTurn()
 		{
 			Scene s = Play.Start(out var rec);
 			int[] ids = Play.Board(s, (5, 0, 5), (2, 0, Play.AddBall));
@@ -215,7 +214,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job3_AimingShowsThePreviewAndTheTutorialOnlyLetsTheTargetShotGo()
+		public void AimingShowsThePreviewAndTheTutorialOnlyLetsTheTargetShotGo()
 		{
 			Scene s = Play.Start(out var rec, tutorialDone: false);
 			Play.Board(s);
@@ -267,7 +266,7 @@ namespace Tests
 		[InlineData("SKILL_1_BALL_DESTROY", "1", 1, 0)]
 		[InlineData("SKILL_ADD_BALLS", "5", 1, 5)]
 		[InlineData("SKILL_MULTI_SHOT", "3", 2, 4)]
-		public void Job4_SkillsChangeTheShot(string skill, string label, int lines, int hpAfter)
+		public void SkillsChangeTheShot(string skill, string label, int lines, int hpAfter)
 		{
 			Scene s = Play.Start(out var rec);
 			int block = Play.Board(s, (5, 0, 10))[0];
@@ -290,7 +289,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job5_TheShopBuysALockedBallAndEquipsIt()
+		public void TheShopBuysALockedBallAndEquipsIt()
 		{
 			Scene s = Play.Start(out var rec);
 			rec.Clear();
@@ -311,7 +310,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job6_EightSoundClicksOpenTheCheatPanelAndTheCodeUnlocksAll()
+		public void EightSoundClicksOpenTheCheatPanelAndTheCodeUnlocksAll()
 		{
 			Scene s = Play.Start(out var rec);
 			for (int i = 0; i < 7; i++) Assert.True(s.Click("SoundButton"));
@@ -331,7 +330,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job7_ProgressIsSavedOnPauseAndLoadedAtTheNextStart()
+		public void ProgressIsSavedOnPauseAndLoadedAtTheNextStart()
 		{
 			Scene s = Play.Start(out var rec);
 			Assert.Equal(150, (int)rec.Last(GameEvent.UPDATE_RUBY)[0]);
@@ -347,7 +346,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void Job8_AnalyticsAndKochavaGetTheGameEvents()
+		public void AnalyticsAndKochavaGetTheGameEvents()
 		{
 			Scene s = Play.Start(out var rec);
 			var iap = ScriptableObject.CreateInstance<IapItem>();
@@ -379,7 +378,7 @@ namespace Tests
 		}
 	}
 
-	// Job 9: the leaderboard tab against the scoreboard server stand-in.
+	// The leaderboard tab against the scoreboard server stand-in.
 	public class LeaderBoardJobTests : IClassFixture<ScoreServerFixture>
 	{
 		readonly ScoreServerFixture m_Server;
@@ -387,7 +386,7 @@ namespace Tests
 		public LeaderBoardJobTests(ScoreServerFixture server) { m_Server = server; }
 
 		[Fact]
-		public void Job9_GuestLoginShowsTheBoardsAndPauseSubmitsTheBests()
+		public void GuestLoginShowsTheBoardsAndPauseSubmitsTheBests()
 		{
 			Scene s = Play.Start(out var rec);
 			ServicesManager.Score().SetNewBestHighScore(4, s.LeaderBoardData.levelBest);

@@ -23,7 +23,6 @@ namespace Tests
 			string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(dir);
 			Application.SetPersistentDataPath(dir);
-			PlayerPrefs.DeleteAll();
 			Facebook.Unity.FB.StandInUserId = null;
 			AppodealAds.Unity.Api.Appodeal.StandInRewardLoaded = false;
 		}
@@ -47,7 +46,8 @@ namespace Tests
 		/// <summary>A new object under parent (or at the root) with the given components.</summary>
 		public static GameObject Child(Transform parent, string name, params Type[] components)
 		{
-			var go = new GameObject(name, components);
+			var go = new GameObject(name);
+			foreach (Type type in components) go.AddComponent(type);
 			if (parent != null) go.transform.SetParent(parent, false);
 			return go;
 		}
@@ -78,7 +78,7 @@ namespace Tests
 		}
 
 		/// <summary>A behaviour that only runs coroutines (the services' coroutiner).</summary>
-		public static MonoBehaviour Coroutiner() => new GameObject("Coroutiner", typeof(Runner)).GetComponent<Runner>();
+		public static MonoBehaviour Coroutiner() => new GameObject("Coroutiner").AddComponent<Runner>();
 
 		public class Runner : MonoBehaviour { }
 

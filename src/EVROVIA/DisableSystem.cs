@@ -2,6 +2,9 @@ namespace EVROVIA
 {
 	using UnityEngine;
 
+	/// <summary>
+	/// Clears the board: every obstacle and what belongs to it.
+	/// </summary>
 	public class DisableSystem
 	{
 		/// <summary>

@@ -554,9 +554,8 @@ namespace EVROVIA
 			}
 
 			var laser = Components.MapLaser.Get(obsObjID);
-			float time = m_Config != null ? m_Config.EffectTime : LaserEffectConfig.DEFAULT_EFFECT_TIME;
-			Groups.PlayEffect(laser.ObjV, time);
-			Groups.PlayEffect(laser.ObjH, time);
+			Groups.PlayEffect(laser.ObjV, m_Config.EffectTime);
+			Groups.PlayEffect(laser.ObjH, m_Config.EffectTime);
 		}
 
 		public void OnLaserHit(int ballObjID, int obsObjID)
@@ -677,10 +676,9 @@ namespace EVROVIA
 				explose.TransA.localPosition = Components.MapTransform.Get(obsObjID).Value.localPosition;
 			}
 
-			float time = m_Config != null ? m_Config.EffectTime : LaserEffectConfig.DEFAULT_EFFECT_TIME;
-			Groups.PlayEffect(explose.ObjV, time);
-			Groups.PlayEffect(explose.ObjH, time);
-			Groups.PlayEffect(explose.ObjA, time);
+			Groups.PlayEffect(explose.ObjV, m_Config.EffectTime);
+			Groups.PlayEffect(explose.ObjH, m_Config.EffectTime);
+			Groups.PlayEffect(explose.ObjA, m_Config.EffectTime);
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace EVROVIA
             {
                 return;
             }
-            m_Preview.SetNavBarValue(System.Math.Max(-1f, System.Math.Min(1f, value)));
+            m_Preview.SetNavBarValue(Mathf.Clamp(value, -1f, 1f));
         }
 
         public void OnBeginDrag()

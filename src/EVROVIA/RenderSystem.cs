@@ -2,16 +2,16 @@ namespace EVROVIA
 {
 	using UnityEngine;
 
+	/// <summary>
+	/// Keeps the renderer of the resting ball at the launch point, handed over by the aiming preview.
+	/// </summary>
 	public class RenderSystem
 	{
-		/// <summary>
-		/// The resting ball at the launch point, handed over by the aiming preview.
-		/// </summary>
-		public SpriteRenderer FakeBall { get; private set; }
+		private SpriteRenderer m_FakeBall;
 
 		public void SetFakeBall(SpriteRenderer fakeBall)
 		{
-			FakeBall = fakeBall;
+			m_FakeBall = fakeBall;
 		}
 	}
 }

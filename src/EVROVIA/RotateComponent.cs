@@ -2,6 +2,9 @@ namespace EVROVIA
 {
 	using UnityEngine;
 
+	/// <summary>
+	/// The object of an obstacle that turns, its direction and its speed.
+	/// </summary>
 	public class RotateComponent
 	{
 		public GameObject Obj;

@@ -2,6 +2,9 @@ namespace EVROVIA
 {
 	using UnityEngine;
 
+	/// <summary>
+	/// The renderer of an obstacle's shadow and the colour it is shown in.
+	/// </summary>
 	public class ShadowComponent
 	{
 		public SpriteRenderer Renderer;

@@ -2,6 +2,9 @@ namespace EVROVIA
 {
 	using UnityEngine;
 
+	/// <summary>
+	/// The sound clip of an obstacle type.
+	/// </summary>
 	public class SoundComponent
 	{
 		public AudioClip Clip;

@@ -2,6 +2,9 @@ namespace EVROVIA
 {
 	using UnityEngine;
 
+	/// <summary>
+	/// The transform of an entity's object.
+	/// </summary>
 	public class TransformComponent
 	{
 		public Transform Value;

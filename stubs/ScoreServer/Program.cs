@@ -18,15 +18,11 @@ namespace ScoreServer
 
 		public static void Main(string[] args)
 		{
-			string url = Environment.GetEnvironmentVariable("SCORE_SERVER_URLS");
+			string url = DefaultUrl;
 			for (int i = 0; i < args.Length; i++) {
 				if (args[i] == "--urls" && i + 1 < args.Length)
 					url = args[++i];
-				else if (args[i].StartsWith("--urls="))
-					url = args[i].Substring("--urls=".Length);
 			}
-			if (string.IsNullOrWhiteSpace(url))
-				url = DefaultUrl;
 
 			WebApplication app = Build(url);
 			app.Start();

@@ -35,10 +35,9 @@ namespace EnhancedUI.EnhancedScroller
 
 		/// <summary>
 		/// Recycles the current cells, asks the delegate for the count and each cell, stacks them
-		/// down from the top of the content, sizes the content to fit, then scrolls to the given
-		/// place (0 top, 1 bottom).
+		/// down from the top of the content and sizes the content to fit.
 		/// </summary>
-		public void ReloadData(float scrollPositionFactor = 0f)
+		public void ReloadData()
 		{
 			foreach (EnhancedScrollerCellView cell in m_ActiveCells) {
 				if (cell == null)
@@ -60,8 +59,6 @@ namespace EnhancedUI.EnhancedScroller
 				float size = Delegate.GetCellViewSize(this, i);
 				EnhancedScrollerCellView cell = Delegate.GetCellView(this, i, i);
 				if (cell != null) {
-					cell.dataIndex = i;
-					cell.cellIndex = i;
 					if (content != null)
 						cell.transform.SetParent(content, false);
 					cell.gameObject.SetActive(true);
@@ -76,8 +73,6 @@ namespace EnhancedUI.EnhancedScroller
 			}
 			if (content != null)
 				content.sizeDelta = new Vector2(content.sizeDelta.x, offset);
-			if (scrollRect != null)
-				scrollRect.verticalNormalizedPosition = 1f - System.Math.Clamp(scrollPositionFactor, 0f, 1f);
 		}
 
 		/// <summary>

@@ -9,11 +9,5 @@ namespace EnhancedUI.EnhancedScroller
 		/// Cells are recycled only into requests for a prefab with the same identifier.
 		/// </summary>
 		public string cellIdentifier;
-
-		[System.NonSerialized]
-		public int cellIndex;
-
-		[System.NonSerialized]
-		public int dataIndex;
 	}
 }

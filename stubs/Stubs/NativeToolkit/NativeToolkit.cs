@@ -5,12 +5,10 @@ using UnityEngine;
 public static class NativeToolkit
 {
 	/// <summary>
-	/// Prints the alert and answers as if its only button had been pressed.
+	/// Prints the alert.
 	/// </summary>
 	public static void ShowAlert(string title, string message, Action<bool> callback = null, string btnText = "OK")
 	{
 		Debug.Log("[Alert] " + title + ": " + message);
-		if (callback != null)
-			callback(true);
 	}
 }

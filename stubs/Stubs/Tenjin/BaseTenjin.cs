@@ -3,10 +3,6 @@ using UnityEngine;
 
 public abstract class BaseTenjin : MonoBehaviour
 {
-	public string ApiKey { get; set; }
-
-	public string SharedSecret { get; set; }
-
 	public abstract void Init(string apiKey);
 
 	public abstract void Init(string apiKey, string sharedSecret);

@@ -18,7 +18,6 @@ namespace UnityEngine
 		public static void RunFrame(float deltaTime = 1f / 60f)
 		{
 			Time.BeginFrame(deltaTime);
-			Input.BeginFrame();
 
 			foreach (Behaviour b in Engine.s_Behaviours.ToArray())
 			{
@@ -150,7 +149,6 @@ namespace UnityEngine
 		}
 
 		internal readonly MonoBehaviour m_Owner;
-		internal readonly IEnumerator m_Root;
 		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal bool m_Done;
 		internal WaitKind m_Kind;
@@ -161,7 +159,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator root)
 		{
 			m_Owner = owner;
-			m_Root = root;
 			m_Stack.Push(root);
 		}
 	}
@@ -401,10 +398,6 @@ namespace UnityEngine
 	{
 		private static Vector3 s_Position;
 		private static bool s_Pressed;
-		private static bool s_PendingDown;
-		private static bool s_PendingUp;
-		private static bool s_Down;
-		private static bool s_Up;
 
 		public static Vector3 mousePosition { get { return s_Position; } }
 		public static int touchCount { get { return 0; } }
@@ -419,22 +412,13 @@ namespace UnityEngine
 		internal static void SetPointer(Vector3 position, bool pressed)
 		{
 			s_Position = position;
-			if (pressed && !s_Pressed) s_PendingDown = true;
-			if (!pressed && s_Pressed) s_PendingUp = true;
 			s_Pressed = pressed;
-		}
-
-		internal static void BeginFrame()
-		{
-			s_Down = s_PendingDown;
-			s_Up = s_PendingUp;
-			s_PendingDown = s_PendingUp = false;
 		}
 
 		internal static void Reset()
 		{
 			s_Position = Vector3.zero;
-			s_Pressed = s_PendingDown = s_PendingUp = s_Down = s_Up = false;
+			s_Pressed = false;
 		}
 	}
 
@@ -445,13 +429,11 @@ namespace UnityEngine
 
 		public static int width { get { return s_Width; } }
 		public static int height { get { return s_Height; } }
-		public static bool fullScreen { get; set; } = true;
 
 		public static void SetResolution(int width, int height, bool fullscreen)
 		{
 			s_Width = width;
 			s_Height = height;
-			fullScreen = fullscreen;
 		}
 	}
 
@@ -468,15 +450,14 @@ namespace UnityEngine
 
 		public static bool isEditor { get { return false; } }
 
-		// Default: env UNITY_PERSISTENT_DATA_PATH, else <temp>/unity-persistent; created on use.
+		// Default: <temp>/unity-persistent; created on use.
 		public static string persistentDataPath
 		{
 			get
 			{
 				if (s_PersistentDataPath == null)
 				{
-					string env = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-					s_PersistentDataPath = string.IsNullOrEmpty(env) ? Path.Combine(Path.GetTempPath(), "unity-persistent") : env;
+					s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-persistent");
 				}
 				Directory.CreateDirectory(s_PersistentDataPath);
 				return s_PersistentDataPath;

@@ -31,15 +31,12 @@ namespace UnityEngine
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Acos(float f) { return (float)Math.Acos(f); }
 		// Halves go to the even neighbour, as the engine does.
-		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 	}
 
 	public static class Random
 	{
 		private static System.Random s_Random = new System.Random();
-
-		public static void InitState(int seed) { s_Random = new System.Random(seed); }
 
 		// min inclusive, max exclusive; equal bounds give min.
 		public static int Range(int min, int max)
@@ -158,7 +155,6 @@ namespace UnityEngine
 		{
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		// Unsigned angle in degrees.

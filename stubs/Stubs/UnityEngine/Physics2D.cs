@@ -71,16 +71,14 @@ namespace UnityEngine
 			bool inside = Math.Abs(p.x) <= hx && Math.Abs(p.y) <= hy;
 			if (inside || dist < radius - skin)
 			{
-				Vector2 contact = center + ax * closest.x + ay * closest.y;
-				hit = MakeHit(origin, contact, -direction, 0f, maxDistance);
+				hit = MakeHit(origin, -direction, 0f);
 				return true;
 			}
 			if (dist <= radius + skin)
 			{
 				Vector2 n = away / dist;
 				if (Vector2.Dot(n, d) >= 0f) return false;
-				Vector2 contact = center + ax * closest.x + ay * closest.y;
-				hit = MakeHit(origin, contact, ax * n.x + ay * n.y, 0f, maxDistance);
+				hit = MakeHit(origin, ax * n.x + ay * n.y, 0f);
 				return true;
 			}
 
@@ -114,7 +112,7 @@ namespace UnityEngine
 			if (float.IsPositiveInfinity(best) || best > maxDistance) return false;
 			Vector2 centroid = origin + direction * best;
 			Vector2 worldNormal = ax * bestNormal.x + ay * bestNormal.y;
-			hit = MakeHit(centroid, centroid - worldNormal * radius, worldNormal, best, maxDistance);
+			hit = MakeHit(centroid, worldNormal, best);
 			return true;
 		}
 
@@ -127,15 +125,13 @@ namespace UnityEngine
 			bestNormal = normal;
 		}
 
-		private RaycastHit2D MakeHit(Vector2 centroid, Vector2 point, Vector2 normal, float distance, float maxDistance)
+		private RaycastHit2D MakeHit(Vector2 centroid, Vector2 normal, float distance)
 		{
 			RaycastHit2D hit = new RaycastHit2D();
 			hit.m_Collider = this;
 			hit.m_Centroid = centroid;
-			hit.m_Point = point;
 			hit.m_Normal = normal;
 			hit.m_Distance = distance;
-			hit.m_Fraction = float.IsInfinity(maxDistance) || maxDistance <= 0f ? 0f : distance / maxDistance;
 			return hit;
 		}
 	}
@@ -143,10 +139,8 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		internal Vector2 m_Centroid;
-		internal Vector2 m_Point;
 		internal Vector2 m_Normal;
 		internal float m_Distance;
-		internal float m_Fraction;
 		internal Collider2D m_Collider;
 
 		public Vector2 centroid { get { return m_Centroid; } set { m_Centroid = value; } }

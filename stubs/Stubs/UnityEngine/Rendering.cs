@@ -93,8 +93,7 @@ namespace UnityEngine
 	public enum SpriteDrawMode
 	{
 		Simple = 0,
-		Sliced = 1,
-		Tiled = 2
+		Sliced = 1
 	}
 
 	public class SpriteRenderer : Renderer
@@ -128,27 +127,11 @@ namespace UnityEngine
 	{
 	}
 
-	// Play state only; nothing is simulated.
+	// Nothing is simulated or drawn: playing does nothing.
 	public class ParticleSystem : Component
 	{
-		[NonSerialized] private bool m_Playing;
-		[NonSerialized] private bool m_Paused;
-
-		public bool isPlaying { get { return m_Playing; } }
-
-		private IEnumerable<ParticleSystem> Targets(bool withChildren)
-		{
-			if (!withChildren) return new[] { this };
-			return gameObject.GetComponentsInChildren<ParticleSystem>(true);
-		}
-
 		public void Play(bool withChildren = true)
 		{
-			foreach (ParticleSystem ps in Targets(withChildren))
-			{
-				ps.m_Playing = true;
-				ps.m_Paused = false;
-			}
 		}
 	}
 

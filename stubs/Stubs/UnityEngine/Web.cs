@@ -7,24 +7,23 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 using System.Text.Json.Nodes;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	// Saved in <Application.persistentDataPath>/PlayerPrefs.json as
-	// { "key": { "type": "int" | "float" | "string", "value": ... } }. The file is read on first use
-	// (and again after the data path changes) and written on every Set, Delete and Save.
+	// Saved in <Application.persistentDataPath>/PlayerPrefs.json as { "key": "value", ... }. The file
+	// is read on first use (and again after the data path changes) and written on every Set, Delete
+	// and Save.
 	public static class PlayerPrefs
 	{
 		private const string FileName = "PlayerPrefs.json";
 		private static readonly object s_Lock = new object();
-		private static Dictionary<string, object> s_Values;
+		private static Dictionary<string, string> s_Values;
 		private static string s_LoadedFrom;
 
 		private static string FilePath { get { return Path.Combine(Application.persistentDataPath, FileName); } }
 
-		private static Dictionary<string, object> Values
+		private static Dictionary<string, string> Values
 		{
 			get
 			{
@@ -38,9 +37,9 @@ namespace UnityEngine
 			}
 		}
 
-		private static Dictionary<string, object> Read(string path)
+		private static Dictionary<string, string> Read(string path)
 		{
-			Dictionary<string, object> values = new Dictionary<string, object>();
+			Dictionary<string, string> values = new Dictionary<string, string>();
 			if (!File.Exists(path)) return values;
 			try
 			{
@@ -48,13 +47,7 @@ namespace UnityEngine
 				if (root == null) return values;
 				foreach (var entry in root)
 				{
-					if (!(entry.Value is JsonObject item)) continue;
-					string type = (string)item["type"];
-					JsonNode value = item["value"];
-					if (value == null) continue;
-					if (type == "int") values[entry.Key] = (int)value;
-					else if (type == "float") values[entry.Key] = (float)value;
-					else if (type == "string") values[entry.Key] = (string)value;
+					if (entry.Value != null) values[entry.Key] = (string)entry.Value;
 				}
 			}
 			catch (Exception e)
@@ -69,23 +62,7 @@ namespace UnityEngine
 			JsonObject root = new JsonObject();
 			foreach (var entry in Values)
 			{
-				JsonObject item = new JsonObject();
-				switch (entry.Value)
-				{
-					case int i:
-						item["type"] = "int";
-						item["value"] = i;
-						break;
-					case float f:
-						item["type"] = "float";
-						item["value"] = f;
-						break;
-					default:
-						item["type"] = "string";
-						item["value"] = (string)entry.Value;
-						break;
-				}
-				root[entry.Key] = item;
+				root[entry.Key] = entry.Value;
 			}
 			string path = FilePath;
 			string temp = path + ".tmp";
@@ -93,33 +70,20 @@ namespace UnityEngine
 			File.Move(temp, path, true);
 		}
 
-		private static void Set(string key, object value)
+		public static void SetString(string key, string value)
 		{
 			lock (s_Lock)
 			{
-				Values[key] = value;
+				Values[key] = value ?? string.Empty;
 				Write();
 			}
 		}
 
-		private static T Get<T>(string key, T defaultValue)
+		public static string GetString(string key, string defaultValue = "")
 		{
 			lock (s_Lock)
 			{
-				return Values.TryGetValue(key, out object value) && value is T typed ? typed : defaultValue;
-			}
-		}
-
-		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
-
-		// A key saved with another type gives the default, as in the engine.
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-
-		public static bool HasKey(string key)
-		{
-			lock (s_Lock)
-			{
-				return Values.ContainsKey(key);
+				return Values.TryGetValue(key, out string value) ? value : defaultValue;
 			}
 		}
 
@@ -128,15 +92,6 @@ namespace UnityEngine
 			lock (s_Lock)
 			{
 				Values.Remove(key);
-				Write();
-			}
-		}
-
-		public static void DeleteAll()
-		{
-			lock (s_Lock)
-			{
-				Values.Clear();
 				Write();
 			}
 		}
@@ -181,18 +136,15 @@ namespace UnityEngine
 	// it, file:// read from disk. The HTTP client goes through the proxy in HTTP_PROXY (or
 	// http_proxy) when set. A coroutine yielding a WWW resumes on the next frame, which waits for
 	// the response if it has not arrived yet.
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		private static readonly object s_ClientLock = new object();
 		private static readonly Dictionary<string, HttpClient> s_Clients = new Dictionary<string, HttpClient>();
 
-		private readonly string m_Url;
 		private readonly Task m_Task;
-		private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
 		private volatile bool m_Done;
 		private byte[] m_Bytes;
 		private string m_Error;
-		private Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, null, null)
 		{
@@ -204,7 +156,6 @@ namespace UnityEngine
 
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			m_Url = url;
 			Dictionary<string, string> headerCopy = headers == null ? null : new Dictionary<string, string>(headers);
 			m_Task = Task.Run(() => Run(url, postData, headerCopy));
 		}
@@ -226,8 +177,6 @@ namespace UnityEngine
 			{
 			}
 		}
-
-		public void Dispose() { m_Cancel.Cancel(); }
 
 		private static HttpClient Client()
 		{
@@ -261,7 +210,7 @@ namespace UnityEngine
 			{
 				if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 				{
-					m_Bytes = await File.ReadAllBytesAsync(new Uri(url).LocalPath, m_Cancel.Token);
+					m_Bytes = await File.ReadAllBytesAsync(new Uri(url).LocalPath);
 					return;
 				}
 				using (HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url))
@@ -281,14 +230,9 @@ namespace UnityEngine
 							}
 						}
 					}
-					using (HttpResponseMessage response = await Client().SendAsync(request, m_Cancel.Token))
+					using (HttpResponseMessage response = await Client().SendAsync(request))
 					{
-						m_Bytes = await response.Content.ReadAsByteArrayAsync(m_Cancel.Token);
-						Dictionary<string, string> received = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-						foreach (var header in response.Headers) received[header.Key] = string.Join(", ", header.Value);
-						foreach (var header in response.Content.Headers) received[header.Key] = string.Join(", ", header.Value);
-						received["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
-						m_ResponseHeaders = received;
+						m_Bytes = await response.Content.ReadAsByteArrayAsync();
 						if (!response.IsSuccessStatusCode) m_Error = "HTTP " + (int)response.StatusCode;
 					}
 				}
