@@ -206,6 +206,8 @@ public class LevelClearUI : MonoBehaviour
     IEnumerator IE_CheckingReward()
     {
         ShowLoadedRewardObj(false);
+        // A reshow stops the spinner an earlier Show started before its handle is replaced.
+        BetterCoroutines.Stop(m_LoadingCorou);
         m_LoadingCorou = BetterCoroutines.Start(IE_Loading());
         while (!ServicesManager.Instance.IsRewardLoaded())
         {

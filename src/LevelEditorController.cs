@@ -218,6 +218,10 @@ public class LevelEditorController : MonoBehaviour
             ReloadData();
         }
 
+        // A level spawned before is let go, so the save paths write to the pattern; m_OldLevelData
+        // follows so that Update does not clear the pattern's obstacles.
+        m_LevelData = null;
+        m_OldLevelData = m_LevelData;
         m_Pattern = patternData;
         m_PatternRows = rows;
         m_PatternCols = cols;

@@ -48,5 +48,6 @@ public class VideoRawImage : MonoBehaviour
 		{
 			Debug.LogError(www.error);
 		}
+		www.Dispose();
 	}
 }

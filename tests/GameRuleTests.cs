@@ -136,7 +136,11 @@ namespace Tests
 		[Fact]
 		public void ContinueAfterLoseClearsRowsZeroToTwoOnly()
 		{
+			Systems.ObsPos.Init(0.1f, Vector2.one, Vector3.zero); // an earlier game's grid: the system outlives a scene
 			Scene s = Play.Start(out _);
+			Vector3[] fx = GameObject.Find("ContinueEffect").transform.Cast<Transform>().Select(t => t.position).ToArray();
+			Assert.All(fx, p => Assert.Equal(fx[0].y, p.y)); // on row 0, one per column
+			Assert.Equal(fx.Length, fx.Select(p => p.x).Distinct().Count());
 			int[] ids = Play.Board(s, (0, 0, 9), (1, 1, 9), (2, -2, 9), (3, 0, 9));
 			s.Raise("CONTINUE_AFTER_LOSE");
 			Assert.Equal(new[] { 0, 0, 0, 9 }, ids.Select(Hp));

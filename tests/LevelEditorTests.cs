@@ -191,11 +191,12 @@ namespace Tests
 			Assert.Equal(new[] { PatternDifficult.D1, PatternDifficult.D1, PatternDifficult.D1, PatternDifficult.D2, PatternDifficult.D2, PatternDifficult.D2 },
 				bands.Select(p => p.Difficult));
 
-			// Pattern mode (a fresh editor that spawned no level): placed at rows.x/cols.x, edits go to the pattern.
-			m_Editor = Build(Camera.main);
+			// Pattern mode after the level: placed at rows.x/cols.x, edits go to the pattern, not the level.
+			string[] levelCells = Cells(level.ObsData);
 			var rows = new Vector2Int(3, 5);
 			var cols = new Vector2Int(-6, -3);
 			m_Editor.SpawnPattern(bands[0], rows, cols);
+			Host.Frames(1);
 			Assert.Equal(2, m_Obstacles.childCount);
 			Near(new Vector3(-6.6f, -3.25f, 0f), Named("Normal (3, -6)").transform.localPosition);
 			m_Editor.NewOne(1, 4, 4, -5);
@@ -204,6 +205,7 @@ namespace Tests
 			m_Editor.DeleteObstacle(first.gameObject, first.HitPointObj);
 			Assert.Equal(new[] { "1:1,1", "1:2,3" }, Cells(bands[0].ObsData, true));
 			Assert.Equal((4, 3), (bands[0].Width, bands[0].Height));
+			Assert.Equal(levelCells, Cells(level.ObsData));
 		}
 	}
 }

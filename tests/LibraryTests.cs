@@ -127,6 +127,7 @@ namespace Tests
 				Put(9007, 1, 1);                         // and pushes the one below it down
 				Put(9008, 3, 2, disabled: true);
 				Put(9009, 4, 2);                         // disabled one below does not hold it
+				Put(9012, 0, -2);                        // on row 0: drops out below the grid
 
 				table.SetUpBeforeCalculate();
 				table.CalculateTopDown();
@@ -139,6 +140,7 @@ namespace Tests
 				Assert.Equal(1, O(9006).NextRow);
 				Assert.Equal(0, O(9007).NextRow);
 				Assert.Equal(3, O(9009).NextRow);
+				Assert.Equal(-1, O(9012).NextRow);
 
 				// Warning: an obstacle with hit points above 0 on row 1.
 				Assert.False(table.IsNeedShowWarning()); // row 1 holds only static ones without hit points

@@ -82,6 +82,7 @@ namespace Tests
 			var guest = new LoginGuestModule(m_Runner, Data("Guest_"));
 			Assert.Equal(new[] { true }, Await(cb => guest.Login("BobbyG", cb)));
 			Assert.Equal(new[] { false }, Await(cb => later.SubmitName("BobbyG", cb)));
+			Assert.Equal("Alice", later.GetUserName()); // a refused name is not kept
 			Assert.Equal(new[] { false }, Await(cb => later.SubmitName("   ", cb)));
 		}
 

@@ -394,16 +394,16 @@ namespace EVROVIA
 
         void RefreshScrollRect()
         {
-            // The reload is skipped when the source has no cells. Before any data arrives there is
-            // nothing to reset.
+            // The scroll reset is skipped when the source has no cells; the reload always runs, so
+            // an empty mode does not keep the previous mode's rows.
             if (m_ScrollRectLB.Delegate.GetNumberOfCells(m_ScrollRectLB) > 0)
             {
                 m_ScrollRectLB.ScrollRect.StopMovement();
                 // A value of 1 is the top of a vertical ScrollRect, so each refresh returns to
                 // rank 1.
                 m_ScrollRectLB.ScrollRect.verticalNormalizedPosition = 1;
-                m_ScrollRectLB.ReloadData();
             }
+            m_ScrollRectLB.ReloadData();
         }
 
         /// <summary>

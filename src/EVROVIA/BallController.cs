@@ -1104,6 +1104,7 @@ namespace EVROVIA
                         start.y = m_CurrentStartPos.y;
                         ball.Position = start;
                         ball.Position0 = start;
+                        finalPos = start;
 
                         if (NextStartPos == null)
                         {

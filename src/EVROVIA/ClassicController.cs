@@ -97,7 +97,7 @@ namespace EVROVIA
 				m_ContinueEffects [i].gameObject.SetActive (false);
 				// Continue effects sit on row 0, one per column index, so the child count is
 				// expected not to exceed the column count.
-				m_ContinueEffects [i].transform.position = Systems.ObsPos.GetObstaclePosition (i, 0, 1, 1);
+				m_ContinueEffects [i].transform.position = Systems.ObsPos.GetObstaclePosition (0, i, 1, 1);
 			}
 
 			// Read after Setup; ReloadData fetches the value itself if it is still negative when

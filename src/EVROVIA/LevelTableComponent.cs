@@ -206,6 +206,9 @@ namespace EVROVIA
 			{
 				for (int j = 0; j < height; j++)
 				{
+					//Can happen when NextRow = 0 and then 0 - 1 = -1
+					if (row + j < 0) continue;
+
 					//if no obstacle, jump to next iteration
 					if (IsObjs[row + j, col + i])
 					{

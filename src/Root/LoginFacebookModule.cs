@@ -141,8 +141,7 @@ namespace Root
 				Invoke(callback, false);
 				return;
 			}
-			m_LoginUserName = name;
-			RunCoroutine(IESubmitUserName(callback));
+			RunCoroutine(IESubmitUserName(name, callback));
 		}
 
 		/// <summary>
@@ -220,12 +219,13 @@ namespace Root
 		/// IESubmits the name of the user.
 		/// </summary>
 		/// <returns>The sub user name.</returns>
+		/// <param name="inputName">Input name.</param>
 		/// <param name="callback">Callback.</param>
-		private IEnumerator IESubmitUserName(Action<bool> callback)
+		private IEnumerator IESubmitUserName(string inputName, Action<bool> callback)
 		{
 			WWWForm form = new WWWForm();
 			form.AddField("fbId", m_LoginUserFbId);
-			form.AddField("name", m_LoginUserName);
+			form.AddField("name", inputName);
 
 			WWW www = new WWW(SubmitNameUrl, form);
 
@@ -234,6 +234,7 @@ namespace Root
 			if (www.error == null) {
 				Debug.Log("submit_name response: " + www.text);
 				if (www.text == "true") {
+					m_LoginUserName = inputName;
 					m_Data.SetString(LoggedInSaveKey, m_LoginUserName);
 					Invoke(callback, true);
 				} else {

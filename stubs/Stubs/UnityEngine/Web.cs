@@ -136,7 +136,7 @@ namespace UnityEngine
 	// it, file:// read from disk. The HTTP client goes through the proxy in HTTP_PROXY (or
 	// http_proxy) when set. A coroutine yielding a WWW resumes on the next frame, which waits for
 	// the response if it has not arrived yet.
-	public class WWW : CustomYieldInstruction
+	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		private static readonly object s_ClientLock = new object();
 		private static readonly Dictionary<string, HttpClient> s_Clients = new Dictionary<string, HttpClient>();
@@ -166,6 +166,12 @@ namespace UnityEngine
 		public string error { get { return m_Done ? m_Error : null; } }
 		public byte[] bytes { get { return m_Done && m_Bytes != null ? m_Bytes : new byte[0]; } }
 		public string text { get { return m_Done && m_Bytes != null ? new UTF8Encoding(false).GetString(m_Bytes) : string.Empty; } }
+
+		// Lets go of the downloaded bytes.
+		public void Dispose()
+		{
+			m_Bytes = null;
+		}
 
 		internal void WaitUntilDone()
 		{
