@@ -293,8 +293,8 @@ namespace EVROVIA
 
             // Both boxes span exactly the camera's orthographic view, centred on the camera at z =
             // 0.
-            m_BouncingBox = new Bounds(center, new Vector3(width * 1f, height * 1f, 10));
-            m_PauseBox = new Bounds(center, new Vector3(width * 1f, height * 1f, 10));
+            m_BouncingBox = new Bounds(center, new Vector3(width, height, 10));
+            m_PauseBox = new Bounds(center, new Vector3(width, height, 10));
 
             m_BallSizeSquare = m_BallData.Radius * m_BallData.Radius;
             m_NumBall = m_BallData.NumberBalls;
@@ -516,16 +516,7 @@ namespace EVROVIA
             float deltaTime = Time.deltaTime;
             m_ShotRealTime += deltaTime;
 
-            float speed = m_BallData.Speed;
-            if (m_ShotTime >= TIME_X_SPEED)
-            {
-                speed = m_BallData.SpeedX;
-            }
-
             int maxBalls = GetTotalBalls() * m_LinesCount;
-
-            int timeTick0 = m_TimeTick;
-            float realTimeDelta = m_ShotRealTime - m_ShotTime;
 
             // Runs fixed steps until simulated time passes real time, leaving simulation up to one
             // step ahead. isPreUpdate marks that final step.
@@ -650,8 +641,8 @@ namespace EVROVIA
                                 // Move same sequences balls too
                                 for (int line = 1; line < m_LinesCount; line++)
                                 {
-                                    int seqObjID = i + line * totalEntities;
-                                    int seqBallID = m_ListBallObjID[seqObjID];
+                                    int seqIndex = i + line * totalEntities;
+                                    int seqBallID = m_ListBallObjID[seqIndex];
                                     BallComponent seqBall = Components.MapBall.Get(seqBallID);
 
                                     seqBall.IsDelay = false;
@@ -862,7 +853,7 @@ namespace EVROVIA
                     float distance = ((Vector2)start - hitPoint).sqrMagnitude;
                     int moreCount = 0;
                     bool isHitBlackHole = false;
-                    bool isHitAddBall = false;
+                    bool isHitAnyHitPoint = false;
 
                     for (int i = 0; i < totalHit; i++)
                     {
@@ -943,7 +934,7 @@ namespace EVROVIA
 
                             // Set by hit-point contacts; at least one such contact in a step
                             // resets m_LastHitTime below.
-                            isHitAddBall = isHitAddBall || isHitPoint;
+                            isHitAnyHitPoint = isHitAnyHitPoint || isHitPoint;
 
                             // Add-ball and change-direction objects never bounce the ball. A
                             // change-direction object relaunches it from the contact point with y
@@ -1116,7 +1107,7 @@ namespace EVROVIA
                     }
                     else
                     {
-                        if (!isHitAddBall)
+                        if (!isHitAnyHitPoint)
                         {
                             float deltaTimeMoov = m_ShotTime - m_LastHitTime;
                             // After 12 seconds of shot time with no hit-point contact for over 3

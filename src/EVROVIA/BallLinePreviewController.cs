@@ -301,9 +301,8 @@ namespace EVROVIA
             Systems.Render.SetFakeBall(m_FakeStartBall.GetComponent<SpriteRenderer>());
 
             int numballs = m_BallLinePreviewData.NumberBalls;
-            // The variable is named vZero but holds Vector3.one; it is the first direction given
-            // to each pooled dot.
-            Vector3 vZero = Vector3.one;
+            // The first direction given to each pooled dot.
+            Vector3 vOne = Vector3.one;
 
             for (int i = 0; i < numballs; ++i)
             {
@@ -314,7 +313,7 @@ namespace EVROVIA
                 SpriteRenderer render = go.GetComponent<SpriteRenderer>();
                 Components.MapIsActive.Add(id, new IsActiveComponent(go, false));
                 Components.MapTransform.Add(id, new TransformComponent(go.transform));
-                Components.MapPreviewBall.Add(id, new PreviewBallComponent(vZero, render));
+                Components.MapPreviewBall.Add(id, new PreviewBallComponent(vOne, render));
             }
 
             // The ID array is taken from the whole preview map, so it covers every dot registered
@@ -391,7 +390,7 @@ namespace EVROVIA
                         // The slider value is treated as a cosine, so a value of 1 aims right (0
                         // degrees), 0 aims straight up (90 degrees), and -1 aims left (180
                         // degrees).
-                        angle = 57.29578f*Mathf.Acos(m_NavBarValue); //Mathf.Rad2Deg
+                        angle = Mathf.Rad2Deg*Mathf.Acos(m_NavBarValue);
                         m_IsScreenDirect = false;
                     }
                     else
@@ -722,10 +721,10 @@ namespace EVROVIA
         //Circle cast
         private Vector3 MoveBallCircleCastLoop(int ballObjID, Vector3 curPos, float deltaMove, float radius, int layer)
         {
-            var mTF = Components.MapTransform.Get(ballObjID).Value; //ball
+            var ballTF = Components.MapTransform.Get(ballObjID).Value;
             Vector3 direct = Components.MapPreviewBall.Get(ballObjID).Direct; //ball
 
-            int deltaHitNum = 0;
+            int hitCount = 0;
             int loop = 0;
             Vector3 posChanged = curPos;
 
@@ -745,18 +744,18 @@ namespace EVROVIA
                     // The cast runs only until the first bounce; after that the ball keeps the
                     // last hit count, so the loop reuses the same hits array instead of recasting
                     // from the new point.
-                    deltaHitNum = Physics2D.CircleCastNonAlloc(curPos, radius, direct, m_Hits, deltaMove, layer);
+                    hitCount = Physics2D.CircleCastNonAlloc(curPos, radius, direct, m_Hits, deltaMove, layer);
                 }
 
-                if (deltaHitNum > 0)
+                if (hitCount > 0)
                 {
                     var hit = m_Hits[0];
                     Vector2 sumNormal = hit.normal;
                     Vector2 sumCenItem = hit.centroid;
                     float minDistance = hit.distance;
-                    int keyReflect = 0;
+                    int reflectCount = 0;
 
-                    for (int i = 0; i < deltaHitNum; ++i)
+                    for (int i = 0; i < hitCount; ++i)
                     {
                         // Only hits whose normal faces against the travel direction (angle of 90
                         // degrees or more) count as reflecting surfaces; hits from behind are
@@ -781,31 +780,31 @@ namespace EVROVIA
                             }
                             //end hack code
 
-                            if (keyReflect == 0)
+                            if (reflectCount == 0)
                             {
                                 minDistance = m_Hits[i].distance;
                                 sumNormal = curNormal;
                                 sumCenItem = m_Hits[i].centroid;
-                                keyReflect++;
+                                reflectCount++;
                             }
                             else if (minDistance == m_Hits[i].distance)
                             {
                                 sumNormal += curNormal;
                                 sumCenItem += m_Hits[i].centroid;
-                                keyReflect++;
+                                reflectCount++;
                             }
                         }
                     }
 
                     // All hits faced away from the ball, so it moves the full step without
                     // bouncing.
-                    if (keyReflect == 0)
+                    if (reflectCount == 0)
                     {
                         posChanged = curPos + direct*deltaMove;
                         break;
                     }
 
-                    sumCenItem /= keyReflect;
+                    sumCenItem /= reflectCount;
 
                     direct = Vector3.Reflect(direct, sumNormal).normalized;
                     m_IsHaveReflect = true;
@@ -821,10 +820,10 @@ namespace EVROVIA
                     posChanged = curPos + direct*deltaMove;
                     break;
                 }
-            } while (deltaHitNum > 0);
+            } while (hitCount > 0);
 
 
-            mTF.position = posChanged;
+            ballTF.position = posChanged;
 
             // Returns the direction after any bounces so the next dot on the line continues from
             // it.
@@ -875,14 +874,14 @@ namespace EVROVIA
         }
 
         //Ball Count Pos
-        Vector3 CalculateBallCountPos(Vector3 m_StartPoint)
+        Vector3 CalculateBallCountPos(Vector3 startPoint)
         {
-            if (m_StartPoint.x > m_lineXBallCount)
+            if (startPoint.x > m_lineXBallCount)
             {
-                return m_StartPoint + new Vector3(-0.25f, 0.12f);
+                return startPoint + new Vector3(-0.25f, 0.12f);
             }
 
-            return m_StartPoint + new Vector3(0.25f, 0.12f);
+            return startPoint + new Vector3(0.25f, 0.12f);
         }
 
         void ShowAddBallTxtFx(RectTransform ballCountRect, int ballAdded)
