@@ -286,8 +286,8 @@ namespace EVROVIA
 		private Vector3 GetScaleSpriteFit (Sprite sprite, Vector2 gridSize, int width, int height, float space) {
 			float sclWidth = width * gridSize.x + (width - 1) * space * gridSize.x;
 			float sclHeight = height * gridSize.y + (height - 1) * space * gridSize.y;
-			float newPartW = 1f * sclWidth / sprite.bounds.size.x;
-			float newPartH = 1f * sclHeight / sprite.bounds.size.y;
+			float newPartW = sclWidth / sprite.bounds.size.x;
+			float newPartH = sclHeight / sprite.bounds.size.y;
 			return new Vector3 (newPartW, newPartH, 1);
 		}
 
@@ -345,9 +345,7 @@ namespace EVROVIA
 		private void MoveAllObstacleDown ()
 		{
 			bool loseGame = false;
-			bool showWarning = false;
 			bool isLaunch = false;
-			int numChild = 0;
 			ObstacleComponent obsComp;
 			int[] listObstacle = Components.MapObstacle.GetArrayObjID ();
 			for (int i = 0; i < listObstacle.Length; i++) {
@@ -356,16 +354,12 @@ namespace EVROVIA
 				if (disable) {
 					continue;
 				}
-				numChild++;
 
 				obsComp = Components.MapObstacle.Get (objId);
 				obsComp.Row--;
 				
 				// Warning flag counts only obstacles with hit points; pickups with none can reach
 				// the bottom without warning or loss.
-				if (obsComp.Row <= 3 && Components.MapHitPoint.IsContain (objId)) {
-					showWarning = true;
-				}
 				if (obsComp.Row == 1 && Components.MapHitPoint.IsContain (objId)) {
 					isLaunch = true;
 				}
@@ -398,10 +392,10 @@ namespace EVROVIA
 				}
 
 				if (Components.MapLaser.IsContain (objId)) {
-					var lazerGrComp = Components.MapLaser.Get (objId);
-					var typeLaser = lazerGrComp.Type;
+					var laser = Components.MapLaser.Get (objId);
+					var typeLaser = laser.Type;
 					if (typeLaser == LaserType.Horizontal || typeLaser == LaserType.Both) {
-						lazerGrComp.TransH.localPosition = Systems.ObsPos.GetObstaclePosition (obsComp.Row, 0, 1, 1);
+						laser.TransH.localPosition = Systems.ObsPos.GetObstaclePosition (obsComp.Row, 0, 1, 1);
 					}
 				}
 			}
@@ -512,8 +506,8 @@ namespace EVROVIA
 					
 					// Obstacles are spawned at column 0 and given their real column only after the
 					// shuffle, so positions and the level table are updated here.
-					int trueColumn = Components.LevelTable.ConvertNormalColumn (i);
-					obsComp.Col = trueColumn;
+					int normalColumn = Components.LevelTable.ConvertNormalColumn (i);
+					obsComp.Col = normalColumn;
 
 					Transform objTrans = Components.MapTransform.Get (objId).Value;
 					var newPos = Systems.ObsPos.GetObstaclePosition (obsComp.Row, obsComp.Col, obsComp.Width, obsComp.Height);
@@ -526,13 +520,13 @@ namespace EVROVIA
 					}
 
 					if (Components.MapLaser.IsContain (objId)) {
-						var lazerGrComp = Components.MapLaser.Get (objId);
-						var typeLaser = lazerGrComp.Type;
+						var laser = Components.MapLaser.Get (objId);
+						var typeLaser = laser.Type;
 						if (typeLaser == LaserType.Horizontal || typeLaser == LaserType.Both) {
-							lazerGrComp.TransH.localPosition = Systems.ObsPos.GetObstaclePosition (obsComp.Row, 0, 1, 1);
+							laser.TransH.localPosition = Systems.ObsPos.GetObstaclePosition (obsComp.Row, 0, 1, 1);
 						}
 						if (typeLaser == LaserType.Vertical || typeLaser == LaserType.Both) {
-							lazerGrComp.TransV.localPosition = Systems.ObsPos.GetObstaclePosition (m_TotalRow/2, obsComp.Col, 1, 1);
+							laser.TransV.localPosition = Systems.ObsPos.GetObstaclePosition (m_TotalRow/2, obsComp.Col, 1, 1);
 						}
 					}
 
@@ -624,7 +618,6 @@ namespace EVROVIA
 				if (typeData.Shadow.IsContain) {
 					// Child 1 is taken as the shadow renderer whenever the type has a shadow.
 					var shadowRdr = obj.transform.GetChild (1).GetComponent<SpriteRenderer>();
-					var spriteColor = sprRender.color;
 					shadowRdr.size = size * (1f/scl);
 				}
 			}
@@ -652,8 +645,7 @@ namespace EVROVIA
 			}
 			if (typeData.Shadow.IsContain) {
 				var shadowRdr = obj.transform.GetChild (1).GetComponent<SpriteRenderer>();
-				var spriteColor = Color.white;
-				Components.MapShadow.Add (id, new ShadowComponent (shadowRdr, spriteColor));
+				Components.MapShadow.Add (id, new ShadowComponent (shadowRdr, Color.white));
 			}
 			if (typeData.Laser.IsContain) {
 				var type = typeData.Laser.Type;
@@ -739,7 +731,7 @@ namespace EVROVIA
 			if (typeData.Id < 100) {
 				gr = Groups.ObstacleNormal;
 				
-				var hitEffGroup = (HitEffectGroup)Groups.ObstacleHitEffect;
+				var hitEffGroup = Groups.ObstacleHitEffect;
 				Components.MapObstacleGroup.Add (id, new ObstacleGroupComponent (new IObstacleGroup[]{
 					gr,
 					hitEffGroup
@@ -748,7 +740,7 @@ namespace EVROVIA
 				hitEffGroup.OnNewObstacle (id);
 			}
 			else if (typeData.Id < 200) {
-				var laserGroup = (LaserEffectGroup)Groups.LaserEffect;
+				var laserGroup = Groups.LaserEffect;
 				Components.MapObstacleGroup.Add (id, new ObstacleGroupComponent (new IObstacleGroup[]{
 					gr,
 					laserGroup
@@ -757,8 +749,8 @@ namespace EVROVIA
 				laserGroup.OnNewObstacle (id);
 			}
 			else if (typeData.Id < 300) {
-				var exploseGroup = (ExploseEffectGroup)Groups.ExploseEffect;
-				var hitEffGroup = (HitEffectGroup)Groups.ObstacleHitEffect;
+				var exploseGroup = Groups.ExploseEffect;
+				var hitEffGroup = Groups.ObstacleHitEffect;
 				Components.MapObstacleGroup.Add (id, new ObstacleGroupComponent (new IObstacleGroup[]{
 					gr,
 					hitEffGroup,
@@ -771,7 +763,7 @@ namespace EVROVIA
 			else if (typeData.Id < 400) {
 				gr = Groups.ObstacleGeneric;
 				
-				var hitEffGroup = (HitEffectGroup)Groups.ObstacleHitEffect;
+				var hitEffGroup = Groups.ObstacleHitEffect;
 				Components.MapObstacleGroup.Add (id, new ObstacleGroupComponent (new IObstacleGroup[]{
 					gr,
 					hitEffGroup
@@ -793,7 +785,7 @@ namespace EVROVIA
 			else if (typeData.Id < 600) {
 				gr = Groups.ObstacleChangeDirect;
 
-				var hitEffGroup = (HitEffectGroup)Groups.ObstacleHitEffect;
+				var hitEffGroup = Groups.ObstacleHitEffect;
 				Components.MapObstacleGroup.Add (id, new ObstacleGroupComponent (new IObstacleGroup[]{
 					gr,
 					hitEffGroup
@@ -809,7 +801,7 @@ namespace EVROVIA
 			else if (typeData.Id < 800) {
 				gr = Groups.ObstacleNormal;
 				
-				var hitEffGroup = (HitEffectGroup)Groups.ObstacleHitEffect;
+				var hitEffGroup = Groups.ObstacleHitEffect;
 				Components.MapObstacleGroup.Add (id, new ObstacleGroupComponent (new IObstacleGroup[]{
 					gr,
 					hitEffGroup,
@@ -903,21 +895,21 @@ namespace EVROVIA
 				}
 				
 				if (Components.MapLaser.IsContain (objId)) {
-					var lazerGrComp = Components.MapLaser.Get (objId);
-					var typeLaser = lazerGrComp.Type;
+					var laser = Components.MapLaser.Get (objId);
+					var typeLaser = laser.Type;
 					if (typeLaser == LaserType.Horizontal || typeLaser == LaserType.Both) {
-						lazerGrComp.TransH.localPosition = Systems.ObsPos.GetObstaclePosition (obsComp.Row, 0, 1, 1);
+						laser.TransH.localPosition = Systems.ObsPos.GetObstaclePosition (obsComp.Row, 0, 1, 1);
 					}
 				}
 
 				if (Components.MapExplose.IsContain (objId)) {
-					var exploseGrComp = Components.MapExplose.Get (objId);
-					var typeExplose = exploseGrComp.Type;
+					var explose = Components.MapExplose.Get (objId);
+					var typeExplose = explose.Type;
 					if (typeExplose == LaserType.Horizontal || typeExplose == LaserType.Both) {
-						exploseGrComp.TransH.localPosition = Systems.ObsPos.GetObstaclePosition (obsComp.Row, 0, 1, 1);
+						explose.TransH.localPosition = Systems.ObsPos.GetObstaclePosition (obsComp.Row, 0, 1, 1);
 					}
 					else if (typeExplose == LaserType.Around) {
-						exploseGrComp.TransA.localPosition = newPos;
+						explose.TransA.localPosition = newPos;
 					}
 				}
 			}
