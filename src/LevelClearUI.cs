@@ -25,7 +25,7 @@ public class LevelClearUI : MonoBehaviour
 	private RectTransform m_ClearImg;
 	private RectTransform m_RewardObjClear;
 	private RectTransform m_VideoBtn;
-	private RectTransform m_VideoBtn2;
+	private RectTransform m_NotLoadedVideoBtn;
 
 	private ParticleSystem[] m_StarParticles;
 	private Image[] m_StarImgs;
@@ -70,7 +70,7 @@ public class LevelClearUI : MonoBehaviour
         m_VideoBtn   = m_RewardGOUI.GetComponent<RectTransform>();
         m_RewardGOUI.Init();
 
-        m_VideoBtn2  = m_NotLoadedRewardObj.transform.GetChild(1).GetComponent<RectTransform>();
+        m_NotLoadedVideoBtn  = m_NotLoadedRewardObj.transform.GetChild(1).GetComponent<RectTransform>();
         m_LoadingVideo = m_NotLoadedRewardObj.transform.GetChild(1).GetChild(0);
 
         var rewardObj = mainChild.GetChild(7);
@@ -99,7 +99,7 @@ public class LevelClearUI : MonoBehaviour
 	public void Show(int level, int score, int starCount, bool isReshow = false)
 	{
 		m_StageIndex.text = level.ToString();
-        if (!(isReshow))
+        if (!isReshow)
 		{
 			// Counts up from three quarters of the score, e.g. 1000 runs 750 to 1000 over 0.5
 			// seconds; integer division drops the fraction.
@@ -233,7 +233,7 @@ public class LevelClearUI : MonoBehaviour
 
     public void ShowLoadedRewardObj(bool isLoaded)
     {
-        m_NotLoadedRewardObj.gameObject.SetActive(!isLoaded);
+        m_NotLoadedRewardObj.SetActive(!isLoaded);
         m_LoadedRewardObj.SetActive(isLoaded);
     }
 

@@ -482,9 +482,9 @@ public class LevelEditorController : MonoBehaviour
             RectTransform hp = hpObj.GetComponent<RectTransform>();
             // The hit-point label follows the first child of the obstacle, so every obstacle
             // prefab must have at least one child.
-            Transform obj2 = obj.transform.GetChild(0);
+            Transform obsHpRect = obj.transform.GetChild(0);
             hp.SetParent(m_ParentHP);
-            SetRectTransformPosition(hp, obj2.position, m_Camera);
+            SetRectTransformPosition(hp, obsHpRect.position, m_Camera);
         }
     }
 
@@ -694,7 +694,7 @@ public class LevelEditorController : MonoBehaviour
         {
             // Dictionary values are held in grid coordinates. Each one is cloned and then rebased,
             // so the dictionary entries do not shift on every save.
-            m_Pattern.ObsData = new ObstacleData[data.ToArray().Length];
+            m_Pattern.ObsData = new ObstacleData[data.Count];
             for (int i = 0; i < m_Pattern.ObsData.Length; i++)
             {
                 m_Pattern.ObsData[i] = data[i].Clone();
@@ -733,8 +733,6 @@ public class LevelEditorController : MonoBehaviour
             if (typeData.Shadow.IsContain)
             {
                 SpriteRenderer shadowSpriteRender = obj.transform.GetChild(1).GetComponent<SpriteRenderer>();
-                Color spriteColor = spriteRenderer.color;
-                
                 // The shadow size is left at the undoubled value; it is the second child of the
                 // prefab, at index 1.
                 shadowSpriteRender.size = size;
@@ -849,8 +847,8 @@ public class LevelEditorController : MonoBehaviour
     {
         float sizeWidth = (width * gridSize.x) + ((width - 1) * space) * gridSize.x;
         float sizeHeight = (height * gridSize.y) + ((height - 1) * space) * gridSize.y;
-        float scaleX = 1 * (sizeWidth / sprite.bounds.size.x);
-        float scaleY = 1 * (sizeHeight / sprite.bounds.size.y);
+        float scaleX = sizeWidth / sprite.bounds.size.x;
+        float scaleY = sizeHeight / sprite.bounds.size.y;
         return new Vector3(scaleX, scaleY, 1);
     }
 

@@ -52,7 +52,7 @@ public class LevelFailUI : MonoBehaviour
 	public void Show(int level, int score, bool isReshow = false)
 	{
 		m_StageIndex.text = level.ToString();
-        if (!(isReshow))
+        if (!isReshow)
 		{
 			// Counts up from three quarters of the score, e.g. 400 runs 300 to 400 in 0.5 seconds.
 			Tween tween = GeneralTween.TweenTextCountUp(m_Score, score * 3 / 4, score, duration:0.5f);
