@@ -126,10 +126,10 @@ namespace EVROVIA
                     break;
 
                 case GameEvent.LOG_PREVIEW_COUNT:
-                    int inScreenTime = (int)param[0];
-                    int navBarTime = (int)param[1];
+                    int inScreenCount = (int)param[0];
+                    int navBarCount = (int)param[1];
                     
-                    this.LogPreviewCount(inScreenTime, navBarTime);
+                    this.LogPreviewCount(inScreenCount, navBarCount);
                     break;
 
                 case GameEvent.CLICK_HTP_IN_GAME:

@@ -13,7 +13,7 @@ namespace EVROVIA
         [SerializeField] Sprite m_Destroyer;
         [SerializeField] Sprite m_Undo;
 
-        Image m_Type;
+        Image m_Icon;
         Text m_Amount;
         bool m_IsInit;
         void Init()
@@ -23,7 +23,7 @@ namespace EVROVIA
             }
             m_IsInit = true;
             // Relies on child order: child 0 must hold the Image and child 1 the Text.
-            m_Type = transform.GetChild(0).GetComponent<Image>();
+            m_Icon = transform.GetChild(0).GetComponent<Image>();
             m_Amount = transform.GetChild(1).GetComponent<Text>();
         }
 
@@ -35,7 +35,7 @@ namespace EVROVIA
             gameObject.SetActive(true);
             // For amount 5 this reads "X 5".
             m_Amount.text = "X " + amount;
-            m_Type.sprite = GetRewardIcByType(type);
+            m_Icon.sprite = GetRewardIcByType(type);
         }
 
         Sprite GetRewardIcByType(RewardType type)
