@@ -16,7 +16,7 @@ namespace Example
     /// <summary>
     /// Builds the play scene the way Unity's loader would: every object is made inactive, its
     /// serialized fields are set, then the roots are activated in scene order (ServicesManager
-    /// first). The controllers of the game's jobs hang off one EventController.
+    /// first). The game's controllers hang off one EventController.
     /// </summary>
     public class Scene
     {

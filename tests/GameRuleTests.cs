@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The rules the program jobs rest on, through the example's scene.
+	// The rules the game's features rest on, through the example's scene.
 	public class GameRuleTests
 	{
 		static int Hp(int id) => Play.Hp(id);

@@ -148,8 +148,8 @@ namespace Tests
 		}
 	}
 
-	// The game jobs, one test each, through the example's scene.
-	public class ProgramJobTests
+	// The game's features, one test each, through the example's scene.
+	public class FeatureTests
 	{
 		[Fact]
 		public void ClassicSpawnsAWaveMovesItDownAndClearsOnMenu()
@@ -379,11 +379,11 @@ namespace Tests
 	}
 
 	// The leaderboard tab against the scoreboard server stand-in.
-	public class LeaderBoardJobTests : IClassFixture<ScoreServerFixture>
+	public class LeaderBoardTests : IClassFixture<ScoreServerFixture>
 	{
 		readonly ScoreServerFixture m_Server;
 
-		public LeaderBoardJobTests(ScoreServerFixture server) { m_Server = server; }
+		public LeaderBoardTests(ScoreServerFixture server) { m_Server = server; }
 
 		[Fact]
 		public void GuestLoginShowsTheBoardsAndPauseSubmitsTheBests()
